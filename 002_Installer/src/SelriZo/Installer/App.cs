@@ -1,0 +1,8 @@
+using System.Windows;
+
+namespace SelriZo.Installer
+{
+    public partial class App : Application
+    {
+    }
+}

@@ -1,0 +1,468 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.IO;
+using System.Linq;
+using System.Text.Json;
+using System.Threading.Tasks;
+using CommunityToolkit.Mvvm.ComponentModel;
+using CommunityToolkit.Mvvm.Input;
+using SelriZo.Shared;
+using SelriZo.App.Services;
+using LiveChartsCore;
+using LiveChartsCore.SkiaSharpView;
+using LiveChartsCore.Kernel.Sketches;
+using SkiaSharp;
+using SelriZo.App.Models;
+
+namespace IxlaNia.ViewModels
+{
+    public partial class JournalViewModel : ObservableObject
+    {
+        private List<TradeExecution> _allTrades = new();
+        private List<OrderLatencyRecord> _allLatencies = new();
+        
+        private readonly ConfigService _configService = new();
+
+        [ObservableProperty]
+        private ObservableCollection<TradeExecution> trades = new();
+
+        [ObservableProperty]
+        private ObservableCollection<LatencyLeaderRow> latencyRecords = new();
+
+        [ObservableProperty]
+        private ObservableCollection<CalendarWeekModel> calendarWeeks = new();
+        
+        [ObservableProperty]
+        private string currentMonthName = "-";
+
+        [ObservableProperty]
+        private string totalNetProfit = "-";
+
+        [ObservableProperty]
+        private string winRate = "0.0%";
+
+        [ObservableProperty]
+        private string profitFactor = "-";
+
+        [ObservableProperty]
+        private string expectancy = "-";
+
+        [ObservableProperty]
+        private string payoutRatio = "-";
+
+        [ObservableProperty]
+        private string winRateLongShort = "0.0%";
+
+        [ObservableProperty]
+        private string avgWinTrade = "-";
+
+        [ObservableProperty]
+        private string avgLossTrade = "-";
+
+        [ObservableProperty]
+        private string largestProfitTrade = "-";
+
+        [ObservableProperty]
+        private string largestLossTrade = "-";
+
+        [ObservableProperty]
+        private ISeries[] seriesCumPnl = Array.Empty<ISeries>();
+
+        [ObservableProperty]
+        private ICartesianAxis[] xAxesCumPnl = Array.Empty<ICartesianAxis>();
+
+        [ObservableProperty]
+        private ICartesianAxis[] yAxes = Array.Empty<ICartesianAxis>();
+
+        [ObservableProperty]
+        private ISeries[] seriesPnlByDayOfWeek = Array.Empty<ISeries>();
+
+        [ObservableProperty]
+        private ICartesianAxis[] xAxesDayOfWeek = Array.Empty<ICartesianAxis>();
+
+        [ObservableProperty]
+        private ICartesianAxis[] dayOfWeekYAxes = Array.Empty<ICartesianAxis>();
+
+        [ObservableProperty]
+        private ISeries[] seriesPnlByHour = Array.Empty<ISeries>();
+
+        [ObservableProperty]
+        private ICartesianAxis[] xAxesHour = Array.Empty<ICartesianAxis>();
+
+        [ObservableProperty]
+        private ICartesianAxis[] hourYAxes = Array.Empty<ICartesianAxis>();
+
+        [ObservableProperty]
+        private ISeries[] seriesPnlByInstrument = Array.Empty<ISeries>();
+
+        [ObservableProperty]
+        private ICartesianAxis[] xAxesInstrument = Array.Empty<ICartesianAxis>();
+
+        [ObservableProperty]
+        private ICartesianAxis[] instrumentYAxes = Array.Empty<ICartesianAxis>();
+
+        [ObservableProperty]
+        private ISeries[] seriesHolding = Array.Empty<ISeries>();
+
+        [ObservableProperty]
+        private ICartesianAxis[] holdingXAxes = Array.Empty<ICartesianAxis>();
+
+        [ObservableProperty]
+        private ICartesianAxis[] holdingYAxes = Array.Empty<ICartesianAxis>();
+
+        public List<string> WeekDays { get; } = new List<string>
+        {
+            "Mon",
+            "Tue",
+            "Wed",
+            "Thu",
+            "Fri",
+            "Sat",
+            "Sun"
+        };
+
+        [ObservableProperty]
+        private string latencyHeaderText = "";
+
+        [ObservableProperty]
+        private ISeries[] seriesScatterSent = Array.Empty<ISeries>();
+
+        [ObservableProperty]
+        private ICartesianAxis[] scatterXAxes = Array.Empty<ICartesianAxis>();
+
+        [ObservableProperty]
+        private ICartesianAxis[] scatterYAxes = Array.Empty<ICartesianAxis>();
+
+        [ObservableProperty]
+        private ISeries[] seriesScatterRejected = Array.Empty<ISeries>();
+
+        [ObservableProperty]
+        private ObservableCollection<AccountSummary> accountSummaries = new();
+
+        [ObservableProperty]
+        private ObservableCollection<SymbolSummary> symbolSummaries = new();
+
+        [ObservableProperty]
+        private ObservableCollection<SlippageRecord> slippageDetails = new();
+
+        [ObservableProperty]
+        private string avgSlippage = "-";
+
+        [ObservableProperty]
+        private string maxSlippage = "-";
+
+        [ObservableProperty]
+        private ObservableCollection<string> availableAccounts = new();
+
+        [ObservableProperty]
+        private string _selectedAccount = "All Accounts";
+
+        [ObservableProperty]
+        private ObservableCollection<string> availablePlatforms = new();
+
+        [ObservableProperty]
+        private string _selectedPlatform = "All Platforms";
+
+        [ObservableProperty]
+        private string _selectedSide = "All";
+
+        [ObservableProperty]
+        private ObservableCollection<string> availableDateRanges = new() { "All Time", "Today", "Yesterday", "This Week", "This Month" };
+
+        [ObservableProperty]
+        private string _selectedDateRange = "Today";
+
+        public JournalViewModel()
+        {
+            YAxes = new ICartesianAxis[]
+            {
+                CreateAxis(null, 0, "PnL", x => Converters.Formatters.FormatCurrency(x), showLabels: true)
+            };
+
+            DayOfWeekYAxes = CreatePnlAxes();
+            HourYAxes = CreatePnlAxes();
+            InstrumentYAxes = CreatePnlAxes();
+            
+            AvailableAccounts.Add("All Accounts");
+            AvailablePlatforms.Add("All Platforms");
+            
+            _currentCalendarMonth = GetNyTime(DateTime.UtcNow.Ticks).Date;
+
+            ScatterYAxes = new ICartesianAxis[]
+            {
+                CreateAxis(null, 0, "PnL", val => Converters.Formatters.FormatCurrency(val), showLabels: true)
+            };
+            ScatterXAxes = new ICartesianAxis[]
+            {
+                CreateAxis(null, 0, "Duration (minutes)", val => $"{val:0.0} min", showLabels: true)
+            };
+        }
+
+        [RelayCommand]
+        private void PreviousMonth()
+        {
+            _currentCalendarMonth = _currentCalendarMonth.AddMonths(-1);
+            BuildCalendar(System.Linq.Enumerable.ToList(Trades));
+        }
+
+        [RelayCommand]
+        private void NextMonth()
+        {
+            _currentCalendarMonth = _currentCalendarMonth.AddMonths(1);
+            BuildCalendar(System.Linq.Enumerable.ToList(Trades));
+        }
+
+        public async Task LoadDataAsync()
+        {
+            IsLoading = true;
+            try
+            {
+                _allTrades.Clear();
+                var journalDir = SelriZoPaths.JournalDirectory;
+                if (Directory.Exists(journalDir))
+                {
+                    var files = Directory.GetFiles(journalDir, "executions-*.jsonl");
+                    int skippedLines = 0;
+                    foreach (var file in files)
+                    {
+                        var lines = await Task.Run(() => File.ReadAllLines(file));
+                        foreach (var line in lines)
+                        {
+                            if (string.IsNullOrWhiteSpace(line)) continue;
+                            try
+                            {
+                                var exe = JsonSerializer.Deserialize<TradeExecution>(line);
+                                if (exe is not null)
+                                {
+                                    if (string.IsNullOrEmpty(exe.SignalId) && !string.IsNullOrEmpty(exe.OrderType) && exe.OrderType.StartsWith("QTB_NT8_COPY|", StringComparison.OrdinalIgnoreCase))
+                                    {
+                                        exe.SignalId = exe.OrderType.Substring("QTB_NT8_COPY|".Length);
+                                    }
+                                    _allTrades.Add(exe);
+                                }
+                            }
+                            catch (Exception ex)
+                            {
+                                skippedLines++;
+                                if (skippedLines <= 3)
+                                    AppLog.Write($"Journal skipped invalid execution line in {file}: {ex.Message}");
+                            }
+                        }
+                    }
+                    if (skippedLines > 3)
+                        AppLog.Write($"Journal skipped {skippedLines} invalid execution line(s).");
+                }
+                var latenciesList = new List<OrderLatencyRecord>();
+                if (Directory.Exists(journalDir))
+                {
+                    var latencyFiles = Directory.GetFiles(journalDir, "latency-*.jsonl");
+                    foreach (var file in latencyFiles)
+                    {
+                        try
+                        {
+                            var lines = await Task.Run(() => File.ReadAllLines(file));
+                            foreach (var line in lines)
+                            {
+                                if (string.IsNullOrWhiteSpace(line)) continue;
+                                try
+                                {
+                                    var lat = JsonSerializer.Deserialize<OrderLatencyRecord>(line);
+                                    if (lat is not null)
+                                    {
+                                        latenciesList.Add(lat);
+                                    }
+                                }
+                                catch { }
+                            }
+                        }
+                        catch { }
+                    }
+                }
+                _allLatencies = latenciesList;
+
+                _allTrades = BuildCleanExecutionList(_allTrades);
+
+
+                UpdateFilterOptions();
+                ApplyFilters();
+                
+            }
+            finally
+            {
+                IsLoading = false;
+            }
+        }
+
+        private void UpdateFilterOptions()
+        {
+            var accounts = System.Linq.Enumerable.ToList(System.Linq.Enumerable.OrderBy(System.Linq.Enumerable.Distinct(
+                System.Linq.Enumerable.Where(System.Linq.Enumerable.Concat(
+                    System.Linq.Enumerable.Select(_allTrades, x => x.AccountID), 
+                    System.Linq.Enumerable.Select(_allLatencies, x => x.AccountID)), 
+                x => !string.IsNullOrEmpty(x)), StringComparer.OrdinalIgnoreCase), x => x));
+            AvailableAccounts.Clear();
+            AvailableAccounts.Add("All Accounts");
+            foreach(var acc in accounts) AvailableAccounts.Add(acc);
+            
+            // if selected account is gone, reset to all
+            if (!AvailableAccounts.Contains(SelectedAccount))
+                SelectedAccount = "All Accounts";
+
+            var platforms = System.Linq.Enumerable.ToList(System.Linq.Enumerable.OrderBy(System.Linq.Enumerable.Distinct(
+                System.Linq.Enumerable.Where(System.Linq.Enumerable.Concat(
+                    System.Linq.Enumerable.Select(_allTrades, x => x.Platform), 
+                    System.Linq.Enumerable.Select(_allLatencies, x => x.Platform)), 
+                x => !string.IsNullOrEmpty(x)), StringComparer.OrdinalIgnoreCase), x => x));
+            AvailablePlatforms.Clear();
+            AvailablePlatforms.Add("All Platforms");
+            foreach(var plat in platforms) AvailablePlatforms.Add(plat);
+            
+            if (!AvailablePlatforms.Contains(SelectedPlatform))
+                SelectedPlatform = "All Platforms";
+        }
+
+        private void ApplyFilters()
+        {
+            IEnumerable<TradeExecution> query = _allTrades;
+
+            if (SelectedAccount != "All Accounts")
+                query = query.Where(x => x.AccountID == SelectedAccount);
+
+            if (SelectedPlatform != "All Platforms")
+                query = query.Where(x => x.Platform == SelectedPlatform);
+
+            if (SelectedSide != "All")
+                query = query.Where(x => string.Equals(x.Side, SelectedSide, StringComparison.OrdinalIgnoreCase));
+
+            if (SelectedDateRange != "All Time")
+            {
+                var todayNy = GetNyTime(DateTime.UtcNow.Ticks).Date;
+                query = query.Where(x =>
+                {
+                    var dateNy = GetNyTime(x.TimestampUtcTicks).Date;
+                    return SelectedDateRange switch
+                    {
+                        "Today" => dateNy == todayNy,
+                        "Yesterday" => dateNy == todayNy.AddDays(-1),
+                        "This Week" => dateNy >= todayNy.AddDays(-(int)todayNy.DayOfWeek),
+                        "This Month" => dateNy.Year == todayNy.Year && dateNy.Month == todayNy.Month,
+                        _ => true
+                    };
+                });
+            }
+
+            var filteredList = System.Linq.Enumerable.ToList(System.Linq.Enumerable.OrderByDescending(query, x => x.TimestampUtcTicks));
+            Trades.Clear();
+            foreach (var exe in filteredList) Trades.Add(exe);
+
+            AppLog.Write($"ApplyFilters: SelectedAccount={SelectedAccount}, SelectedPlatform={SelectedPlatform}, SelectedSide={SelectedSide}, SelectedDateRange={SelectedDateRange}, resultList={filteredList.Count}");
+
+            CalculateStats(filteredList);
+            BuildCharts(System.Linq.Enumerable.ToList(System.Linq.Enumerable.Where(filteredList, IsCloseExecution)));
+            BuildCalendar(filteredList);
+
+            var filteredLatencies = System.Linq.Enumerable.AsEnumerable(_allLatencies);
+            if (SelectedDateRange != "All Time")
+            {
+                var todayNy = GetNyTime(DateTime.UtcNow.Ticks).Date;
+                filteredLatencies = System.Linq.Enumerable.Where(filteredLatencies, x =>
+                {
+                    var dateNy = GetNyTime(x.TimestampUtcTicks).Date;
+                    return SelectedDateRange switch
+                    {
+                        "Today" => dateNy == todayNy,
+                        "Yesterday" => dateNy == todayNy.AddDays(-1),
+                        "This Week" => dateNy >= todayNy.AddDays(-(int)todayNy.DayOfWeek),
+                        "This Month" => dateNy.Year == todayNy.Year && dateNy.Month == todayNy.Month,
+                        _ => true
+                    };
+                });
+            }
+            
+            BuildLatencyHierarchy(System.Linq.Enumerable.ToList(filteredLatencies),
+                SelectedAccount == "All Accounts" ? null : SelectedAccount,
+                SelectedPlatform == "All Platforms" ? null : SelectedPlatform);
+        }
+
+        private void BuildCalendar(System.Collections.Generic.List<TradeExecution> allTrades)
+        {
+            var allCloses = allTrades.Where(IsCloseExecution).ToList();
+            AppLog.Write($"BuildCalendar: allTrades={allTrades.Count}, closedExecutions={allCloses.Count}, month={_currentCalendarMonth:yyyy-MM}");
+            var todayNy = GetNyTime(DateTime.UtcNow.Ticks).Date;
+
+            var currentMonthStart = new DateTime(_currentCalendarMonth.Year, _currentCalendarMonth.Month, 1);
+            var startOffset = (int)currentMonthStart.DayOfWeek - 1;
+            if (startOffset < 0) startOffset = 6;
+            var firstDisplayDate = currentMonthStart.AddDays(-startOffset);
+
+            var dailyPldict = allCloses
+                .GroupBy(x => GetNyTime(x.TimestampUtcTicks).Date)
+                .ToDictionary(g => g.Key, g => g.ToList());
+
+            var calendarWeeks = new List<CalendarWeekModel>();
+            for (int w = 0; w < 6; w++)
+            {
+                var week = new CalendarWeekModel();
+
+                for (int d = 0; d < 7; d++)
+                {
+                    var date = firstDisplayDate.AddDays((w * 7) + d);
+
+                    double netPnl = 0;
+                    int tradesCount = 0;
+
+                    if (dailyPldict.TryGetValue(date, out var dayTrades))
+                    {
+                        netPnl = dayTrades.Sum(x => x.RealizedPnl - x.Commission);
+                        tradesCount = CountClosedTradeGroups(dayTrades);
+                    }
+
+                    week.Days.Add(new CalendarDayModel
+                    {
+                        Date = date,
+                        NetPnl = netPnl,
+                        TradesCount = tradesCount,
+                        IsCurrentMonth = date.Month == _currentCalendarMonth.Month,
+                        IsToday = date == todayNy
+                    });
+                }
+
+                calendarWeeks.Add(week);
+            }
+
+            CalendarWeeks = new System.Collections.ObjectModel.ObservableCollection<CalendarWeekModel>(calendarWeeks);
+
+            var totalMonthPnl = calendarWeeks.SelectMany(w => w.Days).Where(d => d.IsCurrentMonth).Sum(d => d.NetPnl);
+            var sum = FormatFormatPnl(totalMonthPnl);
+            CurrentMonthName = $"{_currentCalendarMonth:MMMM yyyy} ({sum})";
+        }
+
+        private static int CountClosedTradeGroups(System.Collections.Generic.IEnumerable<TradeExecution> executions)
+        {
+            return System.Linq.Enumerable.Count(System.Linq.Enumerable.GroupBy(System.Linq.Enumerable.Where(executions, IsCloseExecution), (Func<TradeExecution, string>)GetClosedTradeGroupKey));
+        }
+
+        private static string GetClosedTradeGroupKey(TradeExecution execution)
+        {
+            var entryTicks = execution.EntryTimestampUtcTicks > 0 ? execution.EntryTimestampUtcTicks : execution.TimestampUtcTicks;
+            return string.Join("|", new[]
+            {
+                execution.Platform ?? string.Empty,
+                execution.AccountID ?? string.Empty,
+                execution.Instrument ?? string.Empty,
+                entryTicks.ToString(System.Globalization.CultureInfo.InvariantCulture)
+            });
+        }
+
+        private string FormatFormatPnl(double val)
+        {
+            return val > 0 ? "+" + Converters.Formatters.FormatCurrency(val) : Converters.Formatters.FormatCurrency(val);
+        }
+
+        private void BuildLatencyHierarchy(System.Collections.Generic.List<OrderLatencyRecord> latencies, string? selectedAccount = null, string? selectedPlatform = null)
+        {
+            LatencyRecords = LatencyTimelineBuilder.Build(latencies, BuildLatencyExecutionScope(), selectedAccount, selectedPlatform, GetNyTime);
+        }
+    }
+}
