@@ -1,7 +1,4 @@
-using Microsoft.UI.Xaml;
-using Microsoft.UI.Xaml.Data;
 using System.Runtime.CompilerServices;
-using System.Text.Json.Serialization;
 
 namespace SelriZo.Shared;
 
