@@ -43,6 +43,13 @@ namespace IxlaNia
             CheckAgreement();
 
             MainRoot.Loaded += MainRoot_Loaded;
+            Closed += MainWindow_Closed;
+        }
+
+        private void MainWindow_Closed(object sender, WindowEventArgs args)
+        {
+            // Its Dispose writes an inactive heartbeat, so the add-on sees the Control Center gone at once.
+            AppServices.HeartbeatService.Dispose();
         }
 
         private async void MainRoot_Loaded(object sender, RoutedEventArgs e)

@@ -6,7 +6,7 @@ using SelriZo.App.Services;
 using SelriZo.App.ViewModels;
 using Windows.System;
 
-namespace SelriZo.App.Pages;
+namespace IxlaNia.Pages;
 
 public sealed partial class SettingsPage : Page
 {
@@ -62,23 +62,30 @@ public sealed partial class SettingsPage : Page
 
     private async Task ShowTextDialogAsync(string title, string message)
     {
-        var dialog = new ContentDialog
+        try
         {
-            XamlRoot = XamlRoot,
-            Title = title,
-            Content = new ScrollViewer
+            var dialog = new ContentDialog
             {
-                Content = new TextBlock
+                XamlRoot = XamlRoot,
+                Title = title,
+                Content = new ScrollViewer
                 {
-                    Text = message,
-                    TextWrapping = TextWrapping.Wrap,
-                    IsTextSelectionEnabled = true,
-                    MaxWidth = 560
-                }
-            },
-            CloseButtonText = "OK"
-        };
-        await dialog.ShowAsync();
+                    Content = new TextBlock
+                    {
+                        Text = message,
+                        TextWrapping = TextWrapping.Wrap,
+                        IsTextSelectionEnabled = true,
+                        MaxWidth = 560
+                    }
+                },
+                CloseButtonText = "OK"
+            };
+            await dialog.ShowAsync();
+        }
+        catch (System.Exception ex)
+        {
+            AppLog.Write($"Settings dialog could not be shown ({title}): {ex.Message} | {message}");
+        }
     }
 
     private void RemoveNt8Follower_Click(object sender, RoutedEventArgs e)
