@@ -33,6 +33,9 @@ namespace SelriZo.Shared
         public static string Nt8StatusPath => Path.Combine(StatusDirectory, "nt8-status.json");
         public static string Nt8AlertsPath => Path.Combine(StatusDirectory, "nt8-alerts.json");
         public static string Nt8CommandAckPath => Path.Combine(StatusDirectory, "nt8-command-acks.json");
+        public static string QuantowerStatusPath => Path.Combine(StatusDirectory, "quantower-status.json");
+        public static string QuantowerAlertsPath => Path.Combine(StatusDirectory, "quantower-alerts.json");
+        public static string QuantowerCommandAckPath => Path.Combine(StatusDirectory, "quantower-command-acks.json");
         public static string HeartbeatPath => Path.Combine(StatusDirectory, "control-center-heartbeat.json");
         public static string NewsEventsPath => Path.Combine(StatusDirectory, "news-events.json");
 

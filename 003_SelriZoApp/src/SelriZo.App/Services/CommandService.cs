@@ -19,7 +19,7 @@ public sealed class CommandService
         Converters = { new JsonStringEnumConverter() }
     };
 
-    private static readonly IReadOnlyDictionary<ControlPlatform, string> CommandDirectories =
+    private readonly IReadOnlyDictionary<ControlPlatform, string> CommandDirectories =
         new Dictionary<ControlPlatform, string>
         {
             { ControlPlatform.NT8, SelriZoPaths.Nt8CommandDirectory },
@@ -103,7 +103,7 @@ public sealed class CommandService
 
         if ((action == ControlCommandAction.FlattenAccount || action == ControlCommandAction.CancelAccountOrders))
         {
-            return $"account-emergency|{platform}|{accountId ?? string.Empty}";
+            return $"account-emergency|{action}|{platform}|{accountId ?? string.Empty}";
         }
 
         return string.Empty;

@@ -8,7 +8,6 @@ using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 using Microsoft.UI.Dispatching;
 using Microsoft.UI.Xaml.Media;
-using SelriZo.App.Helpers;
 using SelriZo.App.Models;
 using SelriZo.App.Services;
 using SelriZo.Shared;

@@ -30,6 +30,16 @@ namespace SelriZo.App.Services
             _timer = new Timer(OnTimerTick, null, TimeSpan.Zero, TimeSpan.FromHours(1));
         }
 
+        /// <summary>The weekly economic calendar; SELRIZO_NEWS_URL points it elsewhere.</summary>
+        private static string CalendarUrl
+        {
+            get
+            {
+                string? url = Environment.GetEnvironmentVariable("SELRIZO_NEWS_URL");
+                return string.IsNullOrWhiteSpace(url) ? "https://nfs.faireconomy.media/ff_calendar_thisweek.json" : url.Trim();
+            }
+        }
+
         private void OnTimerTick(object? state)
         {
             _ = FetchAndProcessNewsAsync();
@@ -43,7 +53,7 @@ namespace SelriZo.App.Services
             try
             {
                 AppLog.Write("[NewsService] Fetching weekly calendar from Forex Factory...");
-                json = await _httpClient.GetStringAsync("https://nfs.faireconomy.media/ff_calendar_thisweek.json");
+                json = await _httpClient.GetStringAsync(CalendarUrl);
                 
                 if (!string.IsNullOrWhiteSpace(json))
                 {
