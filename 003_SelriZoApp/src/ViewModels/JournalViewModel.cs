@@ -56,20 +56,4 @@ public partial class JournalViewModel : ObservableObject
     private int _hoverSeriesIndex;
     private double _pointerX;
     private double _pointerY;
-
-    [RelayCommand]
-    private void PreviousMonth()
-    {
-        _currentCalendarMonth = _currentCalendarMonth.AddMonths(-1);
-        CurrentMonthName = _currentCalendarMonth.ToString("MMM yyyy").ToUpper();
-        CalculateMetrics();
-    }
-
-    [RelayCommand]
-    private void NextMonth()
-    {
-        _currentCalendarMonth = _currentCalendarMonth.AddMonths(1);
-        CurrentMonthName = _currentCalendarMonth.ToString("MMM yyyy").ToUpper();
-        CalculateMetrics();
-    }
 }

@@ -16,8 +16,6 @@ using LiveChartsCore.Kernel.Sketches;
 using LiveChartsCore.SkiaSharpView;
 using LiveChartsCore.SkiaSharpView.Painting;
 using LiveChartsCore.Defaults;
-using CommunityToolkit.WinUI.UI.Controls;
-using IxlaNia.Helpers;
 using SelriZo.App.Services;
 
 namespace IxlaNia.ViewModels
@@ -335,7 +333,7 @@ namespace IxlaNia.ViewModels
 
             ScatterXAxes = new ICartesianAxis[]
             {
-                CreateAxis(null, 0, "Duration (minutes)", value => $"{value:0.0} min", isObservable: true, minValue: 0, maxValue: maxDurationMinutes, minStep: minStep)
+                CreateAxis(null, 0, "Duration (minutes)", value => $"{value:0.0} min", minLimit: 0, maxLimit: maxDurationMinutes, minStep: minStep)
             };
             ScatterYAxes = CreatePnlAxes();
         }

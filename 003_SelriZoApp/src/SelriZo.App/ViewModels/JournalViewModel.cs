@@ -190,7 +190,7 @@ namespace IxlaNia.ViewModels
             SymbolBreakdown.Clear();
             foreach (var sym in symbolGroups) SymbolBreakdown.Add(sym);
 
-            _ = CalculateSlippage(allExecutions, leaderNt8, leaderQt);
+            CalculateSlippage(allExecutions, leaderNt8, leaderQt);
         }
     }
 }

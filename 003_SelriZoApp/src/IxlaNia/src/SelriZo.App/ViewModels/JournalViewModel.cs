@@ -52,9 +52,6 @@ public partial class JournalViewModel : ObservableObject
     [ObservableProperty]
     private string averageLatencyFormatted = "0 ms";
 
-    [ObservableProperty]
-    private System.Collections.ObjectModel.ObservableCollection<string> availableAccounts = new() { "All Accounts" };
-
     public string SelectedAccount
     {
         get => _selectedAccount;
@@ -66,9 +63,6 @@ public partial class JournalViewModel : ObservableObject
             }
         }
     }
-
-    [ObservableProperty]
-    private System.Collections.ObjectModel.ObservableCollection<string> availablePlatforms = new() { "All Platforms", "MT5", "cTrader" };
 
     public string SelectedPlatform
     {
@@ -82,6 +76,10 @@ public partial class JournalViewModel : ObservableObject
         }
     }
 
+    /// <summary>The execution sides the side filter compares with.</summary>
+    [ObservableProperty]
+    private System.Collections.ObjectModel.ObservableCollection<string> availableSides = new() { "All", "Buy", "Sell" };
+
     public string SelectedSide
     {
         get => _selectedSide;
@@ -93,9 +91,6 @@ public partial class JournalViewModel : ObservableObject
             }
         }
     }
-
-    [ObservableProperty]
-    private System.Collections.ObjectModel.ObservableCollection<string> availableDateRanges = new() { "All Time", "Today", "This Week", "This Month", "Year to Date" };
 
     public string SelectedDateRange
     {

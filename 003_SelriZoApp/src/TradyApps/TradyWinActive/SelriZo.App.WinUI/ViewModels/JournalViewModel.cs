@@ -40,13 +40,16 @@ namespace IxlaNia.ViewModels
         private string totalNetProfit = "-";
 
         [ObservableProperty]
-        private string winRate = "0.0%";
+        private string expectancyFormatted = "-";
 
         [ObservableProperty]
-        private string profitFactor = "-";
+        private string sqnFormatted = "-";
 
         [ObservableProperty]
-        private string expectancy = "-";
+        private string holdingTimeRatioFormatted = "-";
+
+        [ObservableProperty]
+        private string streakFormatted = "-";
 
         [ObservableProperty]
         private string payoutRatio = "-";
@@ -67,40 +70,52 @@ namespace IxlaNia.ViewModels
         private string largestLossTrade = "-";
 
         [ObservableProperty]
-        private ISeries[] seriesCumPnl = Array.Empty<ISeries>();
+        private ISeries[] series = Array.Empty<ISeries>();
 
         [ObservableProperty]
-        private ICartesianAxis[] xAxesCumPnl = Array.Empty<ICartesianAxis>();
+        private ICartesianAxis[] xAxes = Array.Empty<ICartesianAxis>();
 
         [ObservableProperty]
         private ICartesianAxis[] yAxes = Array.Empty<ICartesianAxis>();
 
         [ObservableProperty]
-        private ISeries[] seriesPnlByDayOfWeek = Array.Empty<ISeries>();
+        private ISeries[] dayOfWeekSeries = Array.Empty<ISeries>();
 
         [ObservableProperty]
-        private ICartesianAxis[] xAxesDayOfWeek = Array.Empty<ICartesianAxis>();
+        private ICartesianAxis[] dayOfWeekXAxes = Array.Empty<ICartesianAxis>();
 
         [ObservableProperty]
         private ICartesianAxis[] dayOfWeekYAxes = Array.Empty<ICartesianAxis>();
 
         [ObservableProperty]
-        private ISeries[] seriesPnlByHour = Array.Empty<ISeries>();
+        private ISeries[] hourSeries = Array.Empty<ISeries>();
 
         [ObservableProperty]
-        private ICartesianAxis[] xAxesHour = Array.Empty<ICartesianAxis>();
+        private ICartesianAxis[] hourXAxes = Array.Empty<ICartesianAxis>();
 
         [ObservableProperty]
         private ICartesianAxis[] hourYAxes = Array.Empty<ICartesianAxis>();
 
         [ObservableProperty]
-        private ISeries[] seriesPnlByInstrument = Array.Empty<ISeries>();
+        private ISeries[] instrumentSeries = Array.Empty<ISeries>();
 
         [ObservableProperty]
-        private ICartesianAxis[] xAxesInstrument = Array.Empty<ICartesianAxis>();
+        private ICartesianAxis[] instrumentXAxes = Array.Empty<ICartesianAxis>();
 
         [ObservableProperty]
         private ICartesianAxis[] instrumentYAxes = Array.Empty<ICartesianAxis>();
+
+        [ObservableProperty]
+        private ISeries[] sidePnlSeries = Array.Empty<ISeries>();
+
+        [ObservableProperty]
+        private ICartesianAxis[] sidePnlXAxes = Array.Empty<ICartesianAxis>();
+
+        [ObservableProperty]
+        private ICartesianAxis[] sidePnlYAxes = Array.Empty<ICartesianAxis>();
+
+        [ObservableProperty]
+        private ISeries[] platformSeries = Array.Empty<ISeries>();
 
         [ObservableProperty]
         private ISeries[] seriesHolding = Array.Empty<ISeries>();
@@ -124,6 +139,9 @@ namespace IxlaNia.ViewModels
 
         [ObservableProperty]
         private string latencyHeaderText = "";
+
+        [ObservableProperty]
+        private ISeries[] scatterSeries = Array.Empty<ISeries>();
 
         [ObservableProperty]
         private ISeries[] seriesScatterSent = Array.Empty<ISeries>();
@@ -155,29 +173,25 @@ namespace IxlaNia.ViewModels
         [ObservableProperty]
         private ObservableCollection<string> availableAccounts = new();
 
-        [ObservableProperty]
         private string _selectedAccount = "All Accounts";
 
         [ObservableProperty]
         private ObservableCollection<string> availablePlatforms = new();
 
-        [ObservableProperty]
         private string _selectedPlatform = "All Platforms";
 
-        [ObservableProperty]
         private string _selectedSide = "All";
 
         [ObservableProperty]
         private ObservableCollection<string> availableDateRanges = new() { "All Time", "Today", "Yesterday", "This Week", "This Month" };
 
-        [ObservableProperty]
         private string _selectedDateRange = "Today";
 
         public JournalViewModel()
         {
             YAxes = new ICartesianAxis[]
             {
-                CreateAxis(null, 0, "PnL", x => Converters.Formatters.FormatCurrency(x), showLabels: true)
+                CreateAxis(null, 0, "PnL", x => Converters.Formatters.FormatCurrency(x))
             };
 
             DayOfWeekYAxes = CreatePnlAxes();
@@ -191,11 +205,11 @@ namespace IxlaNia.ViewModels
 
             ScatterYAxes = new ICartesianAxis[]
             {
-                CreateAxis(null, 0, "PnL", val => Converters.Formatters.FormatCurrency(val), showLabels: true)
+                CreateAxis(null, 0, "PnL", val => Converters.Formatters.FormatCurrency(val))
             };
             ScatterXAxes = new ICartesianAxis[]
             {
-                CreateAxis(null, 0, "Duration (minutes)", val => $"{val:0.0} min", showLabels: true)
+                CreateAxis(null, 0, "Duration (minutes)", val => $"{val:0.0} min")
             };
         }
 
