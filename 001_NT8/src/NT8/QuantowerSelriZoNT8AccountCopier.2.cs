@@ -8,6 +8,7 @@ using System.Text.RegularExpressions;
 using System.Threading;
 using NinjaTrader.Cbi;
 using SelriZo.Shared;
+using OrderAction = NinjaTrader.Cbi.OrderAction;
 
 namespace NinjaTrader.NinjaScript.AddOns
 {

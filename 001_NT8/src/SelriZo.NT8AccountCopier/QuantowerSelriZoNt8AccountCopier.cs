@@ -154,7 +154,7 @@ namespace NinjaTrader.NinjaScript.AddOns
         {
             if (Volatile.Read(ref isActive) == 0 || config == null || !config.Enabled || !isControlCenterActive)
                 return;
-            if (config.LeaderPlatform != BridgeLeaderPlatform.NinjaTrader && config.LeaderPlatform != BridgeLeaderPlatform.Quantower)
+            if (config.LeaderPlatform != BridgeLeaderPlatform.NT8 && config.LeaderPlatform != BridgeLeaderPlatform.Quantower)
                 return;
 
             var leaderSources = GetLeaderPositionSources();
@@ -183,7 +183,7 @@ namespace NinjaTrader.NinjaScript.AddOns
         private bool IsLeaderFlatCleanupGraceActive(IReadOnlyList<KeyValuePair<string, double>> leaderSources)
         {
             if (config == null
-                || config.LeaderPlatform != BridgeLeaderPlatform.NinjaTrader
+                || config.LeaderPlatform != BridgeLeaderPlatform.NT8
                 || !config.CleanupFollowersWhenLeaderFlat
                 || leaderSources.Count > 0)
             {
@@ -337,7 +337,7 @@ namespace NinjaTrader.NinjaScript.AddOns
                 return result;
             }
 
-            if (config.LeaderPlatform == BridgeLeaderPlatform.NinjaTrader)
+            if (config.LeaderPlatform == BridgeLeaderPlatform.NT8)
             {
                 var leader = ResolveAccount(config.LeaderAccount);
                 if (leader != null)

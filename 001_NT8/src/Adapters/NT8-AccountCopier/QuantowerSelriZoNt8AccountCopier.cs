@@ -36,7 +36,7 @@ namespace NinjaTrader.NinjaScript.AddOns
 
 		private bool IsLeaderOrder(NinjaTrader.Cbi.Order order)
 		{
-			if (order == null || order.Account == null || config == null || !config.Enabled || config.LeaderPlatform != LeaderPlatform.NT8)
+			if (order == null || order.Account == null || config == null || !config.Enabled || config.LeaderPlatform != SelriZo.Shared.BridgeLeaderPlatform.NT8)
 				return false;
 			if (IsCopyOrder(order))
 				return false;
@@ -45,14 +45,14 @@ namespace NinjaTrader.NinjaScript.AddOns
 
 		private bool IsLeaderExecution(NinjaTrader.Cbi.ExecutionEventArgs e)
 		{
-			if (config == null || !config.Enabled || config.LeaderPlatform != LeaderPlatform.NT8 || e.Execution == null || e.Execution.Order == null)
+			if (config == null || !config.Enabled || config.LeaderPlatform != SelriZo.Shared.BridgeLeaderPlatform.NT8 || e.Execution == null || e.Execution.Order == null)
 				return false;
 			return IsLeaderOrder(e.Execution.Order);
 		}
 
 		private bool IsLeaderPosition(NinjaTrader.Cbi.Position position)
 		{
-			if (config == null || !config.Enabled || config.LeaderPlatform != LeaderPlatform.NT8 || position == null || position.Account == null)
+			if (config == null || !config.Enabled || config.LeaderPlatform != SelriZo.Shared.BridgeLeaderPlatform.NT8 || position == null || position.Account == null)
 				return false;
 			return AccountMatches(position.Account, config.LeaderAccount);
 		}

@@ -10,6 +10,7 @@ namespace NinjaTrader.NinjaScript.AddOns
     using NinjaTrader.Cbi;
     using NinjaTrader.NinjaScript;
     using SelriZo.Shared;
+    using OrderAction = NinjaTrader.Cbi.OrderAction;
 
     public partial class QuantowerSelriZoNt8AccountCopier : AddOnBase
     {
@@ -48,10 +49,6 @@ namespace NinjaTrader.NinjaScript.AddOns
         private readonly ConcurrentDictionary<string, double> localSubmitMsByOrderId =
             new ConcurrentDictionary<string, double>(StringComparer.OrdinalIgnoreCase);
         private readonly string instanceTag = GenerateRandomTag();
-
-        private const int MaxBridgeMessageAgeMs = 5000;
-
-        private int isActive;
 
         private class AccountPositionState
         {

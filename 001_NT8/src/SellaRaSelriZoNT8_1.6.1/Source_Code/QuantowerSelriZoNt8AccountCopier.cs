@@ -34,7 +34,7 @@ namespace NinjaTrader.NinjaScript.AddOns
 			{
 				if (Volatile.Read(ref isActive) == 0 || config == null || !config.CleanupFollowersWhenLeaderFlat)
 					return;
-				if (config.LeaderPlatform != BridgeLeaderPlatform.Nt8)
+				if (config.LeaderPlatform != BridgeLeaderPlatform.NT8)
 				{
 					ExternalLeaderFlatCleanupCheck();
 					return;

@@ -614,7 +614,7 @@ namespace NinjaTrader.NinjaScript.AddOns
 
         private void RefreshNt8LeaderPositionState()
         {
-            if (config == null || config.LeaderPlatform != PlatformType.NT8)
+            if (config == null || config.LeaderPlatform != BridgeLeaderPlatform.NT8)
                 return;
 
             Account leaderAccount = ResolveAccount(config.LeaderAccount);

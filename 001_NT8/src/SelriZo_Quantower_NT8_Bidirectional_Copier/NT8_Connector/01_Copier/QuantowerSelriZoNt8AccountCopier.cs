@@ -181,7 +181,7 @@ namespace NinjaTrader.NinjaScript.AddOns
 
         private double GetCurrentLeaderNetPosition(Instrument instrument)
         {
-            if (config != null && config.LeaderPlatform == LeaderPlatformType.NT8)
+            if (config != null && config.LeaderPlatform == BridgeLeaderPlatform.NT8)
             {
                 var leader = ResolveAccount(config.LeaderAccount);
                 if (leader != null && instrument != null)
