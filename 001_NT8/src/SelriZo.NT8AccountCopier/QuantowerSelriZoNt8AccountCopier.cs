@@ -96,7 +96,7 @@ namespace NinjaTrader.NinjaScript.AddOns
                 return;
             }
 
-            var key = BuildMismatchKey(accountId, target.Instrument.FullName);
+            var key = BuildFamilyMismatchKey(accountId, target.Instrument);
             ignoredMismatches[key] = target.Delta;
             pendingMismatchAlerts.TryRemove(key, out _);
             mismatchFirstSeen.TryRemove(key, out _);
@@ -117,10 +117,12 @@ namespace NinjaTrader.NinjaScript.AddOns
                 return;
             }
 
-            ignoredMismatches.TryRemove(BuildMismatchKey(accountId, target.Instrument.FullName), out _);
+            ignoredMismatches.TryRemove(BuildFamilyMismatchKey(accountId, target.Instrument), out _);
             RemoveMismatchAlerts(accountId, target.Instrument.FullName);
             Audit($"MANUAL_SYNCHRONIZE_MISMATCH account={accountId} instrument={target.Instrument.FullName} delta={target.Delta.ToString("0.########", CultureInfo.InvariantCulture)}");
-            ForceSynchronizeNt8Delta(target.Account, target.Instrument, target.Delta, "Control Center mismatch sync.");
+            TryGetContractFamily(target.Instrument.MasterInstrument?.Name ?? string.Empty, out var family, out var isMicro);
+            var brokerDelta = config != null && config.OptimizeMiniMicroContracts && isMicro ? target.Delta * family!.MicroPerMini : target.Delta;
+            ForceSynchronizeNt8Delta(target.Account, target.Instrument, brokerDelta, "Control Center mismatch sync.");
         }
 
         private Nt8MismatchTarget? FindCurrentMismatchTarget(string accountId, string instrumentName)
@@ -139,12 +141,16 @@ namespace NinjaTrader.NinjaScript.AddOns
                 if (!InstrumentNameMatches(target.Instrument, instrumentName))
                     continue;
 
-                var actual = GetNetPosition(account, target.Instrument);
-                var delta = target.Quantity - actual;
+                ContractFamily? family = null;
+                bool isMicro = false;
+                var inMini = config != null && config.OptimizeMiniMicroContracts && TryGetContractFamily(target.Instrument.MasterInstrument?.Name ?? string.Empty, out family, out isMicro);
+                var leader = inMini && isMicro ? target.Quantity / family!.MicroPerMini : target.Quantity;
+                var actual = inMini ? GetFamilyNetPositionInMini(account, target.Instrument) : GetNetPosition(account, target.Instrument);
+                var delta = leader - actual;
                 if (Math.Abs(delta) < 0.0000001)
                     return null;
 
-                return new Nt8MismatchTarget(account, target.Instrument, target.Quantity, actual, delta);
+                return new Nt8MismatchTarget(account, target.Instrument, leader, actual, delta);
             }
 
             return null;

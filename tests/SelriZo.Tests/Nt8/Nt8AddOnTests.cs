@@ -96,9 +96,6 @@ public class Nt8AddOnTests
         host.Until(() => Working("Sim102").Length == 0 && Working("Sim103").Length == 0, "cancelled copies");
     }
 
-    private static string[] Describe(string account) =>
-        Working(account).OrderBy(o => o.Instrument.FullName).Select(o => o.Instrument.FullName + " x" + o.Quantity + " @" + o.LimitPrice).ToArray();
-
     [Fact]
     public void J3_BridgeToQuantower_SendsHeartbeatsStateSyncAndCancels()
     {

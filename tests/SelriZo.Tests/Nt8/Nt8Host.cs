@@ -107,6 +107,10 @@ internal sealed class Nt8Host : IDisposable
     public static Order[] Working(string account) =>
         Account(account).Orders.Where(o => o.OrderState != OrderState.Filled && o.OrderState != OrderState.Cancelled).ToArray();
 
+    /// <summary>An account's working orders as "INSTRUMENT xQTY @LIMIT".</summary>
+    public static string[] Describe(string account) =>
+        Working(account).OrderBy(o => o.Instrument.FullName).Select(o => o.Instrument.FullName + " x" + o.Quantity + " @" + o.LimitPrice).ToArray();
+
     /// <summary>Calls one of the add-on's own private methods on the host thread.</summary>
     public object? Call(string method, params object?[] args)
     {

@@ -242,7 +242,7 @@ namespace NinjaTrader.NinjaScript.AddOns
             {
                 int removed = recentAlerts.RemoveAll(alert =>
                     IsMismatchAlertCode(alert.Code) &&
-                    !activeMismatchKeys.Contains(BuildMismatchKey(alert.AccountID, alert.Instrument)));
+                    !activeMismatchKeys.Contains(BuildFamilyMismatchKey(alert.AccountID, Instrument.GetInstrument(alert.Instrument, true))));
                 if (removed > 0)
                 {
                     Audit("MISMATCH_ALERTS_PRUNED count=" + removed.ToString());
@@ -697,6 +697,8 @@ namespace NinjaTrader.NinjaScript.AddOns
                             .Select(p => p.Instrument)
                             .Distinct()
                             .ToArray());
+                        foreach (Instrument instrument in positions.Select(p => p.Instrument).Distinct())
+                            ScheduleFlattenVerification(account, instrument, reason);
 
                         submittedAccounts++;
                         actions += positions.Length;

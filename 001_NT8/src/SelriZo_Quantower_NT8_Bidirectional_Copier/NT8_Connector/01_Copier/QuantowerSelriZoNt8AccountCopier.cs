@@ -333,12 +333,13 @@ namespace NinjaTrader.NinjaScript.AddOns
                     continue;
 
                 var mapped = ResolveMappedOrders(message.LeaderOrderID, follower.AccountID).Where(orderRef => orderRef.Order != null && IsWorkingState(orderRef.Order.OrderState)).ToArray();
+                var legs = BuildScaledLegs(message, follower);
 
                 double modifyMini = 0;
                 foreach (var orderRef in mapped)
                 {
                     var copiedOrder = orderRef.Order;
-                    var desiredQty = Math.Max(1, FloorContracts(message.Quantity * follower.Multiplier));
+                    var desiredQty = legs.Where(leg => SameInstrument(leg.Instrument, copiedOrder.Instrument)).Sum(leg => leg.Quantity);
                     int adjustedQty;
                     if (!CanSubmitByRisk(follower, account, copiedOrder.Instrument, message.Side, desiredQty, message.LeaderOrderID, out adjustedQty, modifyMini))
                     {
