@@ -136,3 +136,21 @@ public class SharedTests
         Assert.Equal("MNQ", SelriZoSymbolMaps.Resolve("Quantower", "", "NT8", "MNQ"));
     }
 }
+
+public class ExecutionJournalTests
+{
+    [Fact]
+    public void Journal_FlushWhileTheWriterRuns_WritesEveryExecution()
+    {
+        TestHome.Use();
+        var month = new DateTime(2026, 11, 2, 15, 0, 0, DateTimeKind.Utc).Ticks;
+
+        for (var i = 0; i < 2000; i++)
+            ExecutionLogger.LogExecution(new TradeExecution { ExecutionId = "e" + i, AccountID = "Sim101", Side = "Buy", Quantity = 1, TimestampUtcTicks = month });
+        ExecutionLogger.Flush();
+
+        var lines = File.ReadAllLines(Path.Combine(SelriZoPaths.JournalDirectory, "executions-2026-11.jsonl"));
+        Assert.Equal(2000, lines.Length);
+        Assert.Equal(2000, lines.Select(l => TradeMessageJson.GetString(l, "ExecutionId")).Distinct().Count());
+    }
+}

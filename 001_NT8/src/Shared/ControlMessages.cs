@@ -503,9 +503,11 @@ namespace SelriZo.Shared
         {
             try
             {
-                while (!_queue.IsEmpty || !_latencyQueue.IsEmpty)
+                // Writes as the one writer: waits for a background writer instead of appending beside it.
+                while (!_queue.IsEmpty || !_latencyQueue.IsEmpty || System.Threading.Volatile.Read(ref _isWriting) != 0)
                 {
-                    ProcessQueue();
+                    if (System.Threading.Interlocked.CompareExchange(ref _isWriting, 1, 0) == 0) ProcessQueue();
+                    else System.Threading.Thread.Sleep(5);
                 }
             }
             catch { /* Ignored */ }

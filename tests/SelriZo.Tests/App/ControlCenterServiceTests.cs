@@ -1,5 +1,6 @@
 using System.IO.Compression;
 using System.Text.Json;
+using System.Reflection;
 using System.Text.RegularExpressions;
 using SelriZo.App.Models;
 using SelriZo.App.Services;
@@ -89,36 +90,32 @@ public class ControlCenterServiceTests
         Assert.True(saved, saveMessage);
         Assert.Contains("DailyProfitTarget was empty and was set to 0", saveMessage);
 
-        // The add-on's ParseConfig reads the file with these TradeMessageJson calls.
-        var json = SharedFileReader.ReadAllText(SelriZoPaths.Nt8ConfigPath);
-        Assert.Equal(BridgeLeaderPlatform.Quantower, TradeMessageJson.ParseEnum(TradeMessageJson.GetString(json, "LeaderPlatform"), BridgeLeaderPlatform.NT8));
-        Assert.Equal("QT-Lead", TradeMessageJson.GetString(json, "LeaderAccount"));
-        Assert.Equal(SelriZoPaths.Nt8StatusPath, TradeMessageJson.GetString(json, "StatusOutputPath"));
-        var followers = AddOnFollowerBlocks(json);
-        Assert.Equal(new[] { "Sim102", "Sim103" }, followers.Select(f => TradeMessageJson.GetString(f, "AccountID")));
+        // The add-on loads the file with its own ParseConfig.
+        var config = typeof(NinjaTrader.NinjaScript.AddOns.QuantowerSelriZoNt8AccountCopier)
+            .GetMethod("ParseConfig", BindingFlags.NonPublic | BindingFlags.Static)!
+            .Invoke(null, new object[] { SharedFileReader.ReadAllText(SelriZoPaths.Nt8ConfigPath) })!;
+        Assert.Equal(BridgeLeaderPlatform.Quantower, Prop(config, "LeaderPlatform"));
+        Assert.Equal("QT-Lead", Prop(config, "LeaderAccount"));
+        Assert.Equal(SelriZoPaths.Nt8StatusPath, Prop(config, "StatusOutputPath"));
+        var followers = ((System.Collections.IEnumerable)Prop(config, "Followers")!).Cast<object>().ToList();
+        Assert.Equal(new object[] { "Sim102", "Sim103" }, followers.Select(f => Prop(f, "AccountID")));
         var sim102 = followers[0];
-        Assert.True(TradeMessageJson.GetBool(sim102, "Enabled"));
-        Assert.Equal(2.5, TradeMessageJson.GetDouble(sim102, "Multiplier"));
-        Assert.Equal(750.5, TradeMessageJson.GetDouble(sim102, "DailyMaxLoss"));
-        Assert.Equal(0, TradeMessageJson.GetDouble(sim102, "DailyProfitTarget"));
-        Assert.False(TradeMessageJson.GetBool(sim102, "RequireManualApprovalForMismatches"));
-        Assert.True(TradeMessageJson.GetBool(sim102, "TimeLockEnabled"));
-        Assert.Equal("08:15", TradeMessageJson.GetString(sim102, "TimeLockStart"));
-        Assert.Equal("HighAndMedium", TradeMessageJson.GetString(sim102, "NewsFilterImpact"));
-        Assert.Equal(5, TradeMessageJson.GetDouble(sim102, "NewsFilterBufferMin"));
-        Assert.True(TradeMessageJson.GetBool(sim102, "RoundMicroToMini"));
-        Assert.False(TradeMessageJson.GetBool(followers[1], "Enabled"));
+        Assert.Equal(true, Prop(sim102, "Enabled"));
+        Assert.Equal(2.5, Prop(sim102, "Multiplier"));
+        Assert.Equal(750.5, Prop(sim102, "DailyMaxLoss"));
+        Assert.Equal(0d, Prop(sim102, "DailyProfitTarget"));
+        Assert.Equal(false, Prop(sim102, "RequireManualApprovalForMismatches"));
+        Assert.Equal(true, Prop(sim102, "TimeLockEnabled"));
+        Assert.Equal("08:15", Prop(sim102, "TimeLockStart"));
+        Assert.Equal("HighAndMedium", Prop(sim102, "NewsFilterImpact"));
+        Assert.Equal(5, Prop(sim102, "NewsFilterBufferMin"));
+        Assert.Equal(true, Prop(sim102, "NoMixedContracts"));
+        Assert.Equal(false, Prop(followers[1], "Enabled"));
         Assert.Equal("QT-Lead", TradeMessageJson.GetString(SharedFileReader.ReadAllText(SelriZoPaths.QuantowerConfigPath), "LeaderAccount"));
         Assert.Equal(ControlCommandAction.ReloadConfig, Assert.Single(ReadCommands(SelriZoPaths.Nt8CommandDirectory)).Action);
     }
 
-    private static List<string> AddOnFollowerBlocks(string json)
-    {
-        var followers = Regex.Match(json, "\"Followers\"\\s*:\\s*\\[(.*)\\]", RegexOptions.Singleline);
-        return Regex.Matches(followers.Groups[1].Value, @"\{(.*?)\}", RegexOptions.Singleline)
-            .Select(m => "{" + m.Groups[1].Value + "}")
-            .ToList();
-    }
+    private static object? Prop(object target, string name) => target.GetType().GetProperty(name)!.GetValue(target);
 
     [Fact]
     public void Settings_RefusedByConfigValidator_AreNotWritten()
