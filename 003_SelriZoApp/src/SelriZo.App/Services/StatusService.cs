@@ -93,17 +93,8 @@ public sealed class StatusService
     {
         if (!File.Exists(path)) return new PlatformStatus();
 
-        RuntimeStatusSnapshot? snapshot;
-        try
-        {
-            snapshot = JsonSerializer.Deserialize<RuntimeStatusSnapshot>(SharedFileReader.ReadAllText(path), JsonOptions);
-        }
-        catch (Exception)
-        {
-            // The file is replaced atomically; a read that still fails keeps what was shown last.
-            return previous;
-        }
-
+        // The file is replaced atomically; a read that still fails keeps what was shown last.
+        var snapshot = ReadSnapshot<RuntimeStatusSnapshot>(path);
         if (snapshot is null) return previous;
 
         var isStale = nowTicks - snapshot.TimestampUtcTicks > StaleAfterTicks;

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Text.RegularExpressions;
+using SelriZo.Shared;
 
 namespace SelriZo.App.Services;
 
@@ -19,7 +20,7 @@ public static class SupportBundleRedactor
 
     public static bool IsExcludedFile(string path)
     {
-        return string.Equals(Path.GetFileName(path), "agreement.json", StringComparison.OrdinalIgnoreCase);
+        return string.Equals(Path.GetFileName(path), Path.GetFileName(SelriZoPaths.AgreementPath), StringComparison.OrdinalIgnoreCase);
     }
 
     public static bool IsTextFile(string path)
