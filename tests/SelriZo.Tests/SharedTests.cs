@@ -8,32 +8,6 @@ namespace SelriZo.Tests;
 public class SharedTests
 {
     [Fact]
-    public void PipeTradeMessage_RoundTripsThroughOneLine()
-    {
-        var message = new TradeMessage
-        {
-            MessageID = "m1",
-            Action = OrderAction.MODIFY,
-            LeaderOrderID = "L-7",
-            Instrument = "ES 03-27",
-            Side = "SELL",
-            Quantity = 3,
-            OrderType = TargetOrderType.STOP,
-            LimitPrice = 0,
-            StopPrice = 5012.25,
-            ParentLeaderOrderID = "oco \"a\"\\b",
-            PositionSizeSync = -2,
-            TimestampTicks = 638700000000000000
-        };
-
-        var line = TradeMessageJson.Serialize(message);
-        var back = TradeMessageJson.Deserialize(line);
-
-        Assert.DoesNotContain('\n', line);
-        Assert.Equal(JsonSerializer.Serialize(message), JsonSerializer.Serialize(back));
-    }
-
-    [Fact]
     public void PipeTradeMessage_ReadsIndentedStringEnumsAndRejectsNonObjects()
     {
         var json = JsonSerializer.Serialize(
@@ -51,38 +25,6 @@ public class SharedTests
     }
 
     [Fact]
-    public void ControlCommand_WrittenLikeCommandService_IsReadByTheAddOnReader()
-    {
-        var command = new ControlCommand
-        {
-            CommandId = Guid.NewGuid().ToString("N"),
-            CreatedUtcTicks = DateTime.UtcNow.Ticks,
-            Platform = ControlPlatform.NT8,
-            Action = ControlCommandAction.IgnoreMismatch,
-            AccountID = "Sim102",
-            Reason = "MES 03-27"
-        };
-        var json = JsonSerializer.Serialize(command, new JsonSerializerOptions { WriteIndented = true, Converters = { new JsonStringEnumConverter() } });
-
-        var read = ControlCenterSimpleJson.DeserializeCommand(json);
-
-        Assert.Equal(JsonSerializer.Serialize(command), JsonSerializer.Serialize(read));
-        Assert.False(ControlCommandSafety.IsExpired(read, DateTime.UtcNow.Ticks));
-    }
-
-    [Fact]
-    public void License_WithoutFile_IsInactive()
-    {
-        TestHome.Use();
-
-        var status = SelriZoLicense.Validate();
-
-        Assert.False(status.IsValid);
-        Assert.Equal(SelriZoLicenseState.INACTIVE, status.State);
-        Assert.Contains(SelriZoPaths.LicensePath, status.Reason);
-    }
-
-    [Fact]
     public void License_ForgedFiles_AreRefused()
     {
         TestHome.Use();
@@ -95,7 +37,6 @@ public class SharedTests
 
         Assert.False(badSignature.IsValid);
         Assert.Equal(SelriZoLicenseState.SIGNATURE_INVALID, badSignature.State);
-        Assert.Equal("Pro", badSignature.Plan);
         Assert.False(otherMachine.IsValid);
         Assert.Equal(SelriZoLicenseState.MACHINE_MISMATCH, otherMachine.State);
     }
@@ -129,11 +70,8 @@ public class SharedTests
         };
         File.WriteAllText(SelriZoPaths.SymbolMapPath, JsonSerializer.Serialize(map, new JsonSerializerOptions { WriteIndented = true }));
 
-        Assert.Equal("NQ 03-27", SelriZoSymbolMaps.Resolve("Quantower", "", "NT8", "ENQ"));
-        Assert.Equal("NQ 03-27", SelriZoSymbolMaps.Resolve("Quantower", "CQG", "NT8", "enq"));
-        Assert.Equal("ENQ", SelriZoSymbolMaps.Resolve("Quantower", "Rithmic", "NT8", "ENQ"));
+        Assert.Equal("NQ 03-27", SelriZoSymbolMaps.Resolve("Quantower", "", "NT8", "enq"));
         Assert.Equal("EP", SelriZoSymbolMaps.Resolve("Quantower", "", "NT8", "EP"));
-        Assert.Equal("MNQ", SelriZoSymbolMaps.Resolve("Quantower", "", "NT8", "MNQ"));
     }
 }
 

@@ -180,7 +180,7 @@ public class ControlCenterServiceTests
         File.WriteAllText(feedPath, """
             [
               {"title":"CPI m/m","country":"USD","date":"2026-12-10T08:30:00-05:00","impact":"High","forecast":"0.3%","previous":"0.2%"},
-              {"title":"Crude Oil Inventories","country":"USD","date":"2026-12-10T10:30:00-05:00","impact":"Medium","forecast":"","previous":""},
+              {"title":"S&P Global Manufacturing PMI","country":"USD","date":"2026-12-10T10:30:00-05:00","impact":"Medium","forecast":"","previous":""},
               {"title":"Mortgage Delinquencies","country":"USD","date":"2026-12-10T11:00:00-05:00","impact":"Low","forecast":"","previous":""},
               {"title":"ECB Press Conference","country":"EUR","date":"2026-12-10T08:45:00-05:00","impact":"High","forecast":"","previous":""}
             ]
@@ -195,7 +195,7 @@ public class ControlCenterServiceTests
         }
 
         Assert.NotNull(events);
-        Assert.Equal(new[] { "CPI m/m", "Crude Oil Inventories" }, events.Select(e => e.Title));
+        Assert.Equal(new[] { "CPI m/m", "S&P Global Manufacturing PMI" }, events.Select(e => e.Title));
         Assert.Equal(new DateTime(2026, 12, 10, 13, 30, 0, DateTimeKind.Utc), events[0].TimeUtc);
         Assert.True(NewsEventCache.IsNear(events, "HighOnly", 2, events[0].TimeUtc.AddMinutes(1), out var title, out _));
         Assert.Equal("CPI m/m", title);
@@ -276,7 +276,8 @@ public class ControlCenterServiceTests
         Directory.CreateDirectory(SelriZoPaths.LogDirectory);
         File.WriteAllLines(AppLog.LogPath, Enumerable.Range(1, 600).Select(i => "app line " + i));
         var longLine = new string('x', 2000);
-        File.WriteAllLines(SelriZoPaths.Nt8LogPath, Enumerable.Range(1, 300).Select(i => $"nt8 line {i:D3} {longLine}"));
+        var nt8LogPath = SelriZoPaths.DailyLogPath(SelriZoPaths.Nt8LogPath); // as the add-on writes it
+        File.WriteAllLines(nt8LogPath, Enumerable.Range(1, 300).Select(i => $"nt8 line {i:D3} {longLine}"));
         File.WriteAllText(Path.Combine(SelriZoPaths.LogDirectory, "installer.log"), "installed\n");
 
         var logs = new LogsViewModel();
@@ -284,7 +285,7 @@ public class ControlCenterServiceTests
             await Task.Delay(100);
 
         Assert.Equal(
-            new[] { Path.GetFileName(AppLog.LogPath), Path.GetFileName(AppLog.CrashPath), "nt8-copier.log", "nt8-bootstrap.log", "quantower-copier.log", "installer.log" },
+            new[] { Path.GetFileName(AppLog.LogPath), Path.GetFileName(AppLog.CrashPath), Path.GetFileName(nt8LogPath), "nt8-bootstrap.log", "quantower-copier.log", "installer.log" },
             logs.Logs.Select(l => l.Name));
         Assert.Equal("Missing", logs.Logs[1].Status);
         Assert.Same(logs.Logs[0], logs.SelectedLog);
@@ -400,6 +401,19 @@ public class ControlCenterServiceTests
 
         // A plain-http API base is never trusted for its host.
         Assert.False(UpdateUrlPolicy.TryResolve("/downloads/x.exe", "http://127.0.0.1:5080/", out _));
+    }
+
+    [Fact]
+    public async Task UpdateCheck_ServerVersionNotNewer_IsUpToDateAndOpensNoDialog()
+    {
+        TestHome.Use();
+        var manifest = Path.Combine(VendorApiStandIn.Server.Folder, VendorApiServer.VersionPath);
+        Directory.CreateDirectory(Path.GetDirectoryName(manifest)!);
+        File.WriteAllText(manifest, """{"latestVersion":"1.60","releases":[{"version":"1.60","installerUrl":"https://vendor.example/downloads/SelriZoSetup.exe","releaseNotes":"Fixes."}]}""");
+
+        await new UpdateService().CheckForUpdatesAsync(null!, false);
+
+        Assert.Contains("[UpdateService] Application is up-to-date. Current: 1.61, Latest: 1.60", File.ReadAllText(AppLog.LogPath));
     }
 
     [Fact]

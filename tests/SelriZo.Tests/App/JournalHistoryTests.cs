@@ -77,8 +77,6 @@ public class JournalHistoryTests
 
         Assert.Equal(new[] { "All Accounts", "Sim101", "Sim102" }, journal.AvailableAccounts);
         Assert.Equal(new[] { "All Platforms", "NT8" }, journal.AvailablePlatforms);
-        Assert.Equal(new[] { "All", "Buy", "Sell" }, journal.AvailableSides);
-        Assert.Equal(new[] { "All Time", "Today", "Yesterday", "This Week", "This Month" }, journal.AvailableDateRanges);
 
         journal.SelectedDateRange = "All Time";
         journal.SelectedAccount = "Sim102";

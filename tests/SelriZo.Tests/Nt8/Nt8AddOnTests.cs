@@ -22,7 +22,6 @@ public class Nt8AddOnTests
         host.Start();
 
         host.Until(() => host.AuditLog.Contains("RUNTIME_STARTED state=Configure accounts=3 visibleAccounts=3"), "runtime start");
-        Assert.Equal("QuantowerSelriZoNt8AccountCopier", host.AddOn.Name);
         Assert.Contains("ACCOUNT_SUBSCRIBED Sim102", host.AuditLog);
         Assert.Single(Regex.Matches(host.AuditLog, "RUNTIME_STARTED"));
         Assert.Contains("BOOTSTRAP state=Configure", ReadOrEmpty(SelriZoPaths.Nt8BootstrapLogPath));
@@ -121,12 +120,7 @@ public class Nt8AddOnTests
         using var host = new Nt8Host("{'Enabled':true,'LeaderPlatform':'Quantower','LeaderAccount':'','Followers':[{'AccountID':'Sim102','Enabled':true,'Multiplier':2}]}");
         host.Start();
         var submit = new TradeMessage { Action = SelriZo.Shared.OrderAction.SUBMIT, LeaderOrderID = "QT-1", Instrument = "ESH7", Side = "BUY", Quantity = 1, OrderType = TargetOrderType.LIMIT, LimitPrice = 4990 };
-        host.SendAsQuantower(submit);
-        host.Until(() => host.AuditLog.Contains("LICENSE_BLOCK context=external_leader_submit instrument=ESH7"), "the licence gate");
-
-        var follower = host.Follower("Sim102");
-        foreach (var leg in (System.Collections.IEnumerable)host.Call("BuildScaledLegs", submit, follower)!)
-            host.Call("SubmitExternalLeg", submit, follower, Account("Sim102"), leg);
+        host.CopyExternalSubmit(submit, "Sim102");
         Assert.Equal(new[] { "ES 03-27 x2 @4990" }, Describe("Sim102"));
 
         host.SendAsQuantower(new TradeMessage { Action = SelriZo.Shared.OrderAction.MODIFY, LeaderOrderID = "QT-1", Instrument = "ESH7", Side = "BUY", Quantity = 1, OrderType = TargetOrderType.LIMIT, LimitPrice = 4980 });

@@ -127,8 +127,19 @@ internal sealed class Nt8Host : IDisposable
     public void CopySubmit(Order leaderOrder) =>
         Call("CopySubmit", leaderOrder, Call("BuildLeaderOrderSnapshot", leaderOrder, leaderOrder.LimitPrice, leaderOrder.StopPrice, leaderOrder.Quantity, leaderOrder.OrderState));
 
+    /// <summary>A Quantower leader's submit sent on the reverse pipe and, once the licence gate has blocked it, copied to a
+    /// follower leg by leg as the add-on does once the gate passes.</summary>
+    public void CopyExternalSubmit(TradeMessage submit, string accountId)
+    {
+        SendAsQuantower(submit);
+        Until(() => AuditLog.Contains("LICENSE_BLOCK context=external_leader_submit instrument=" + submit.Instrument), "the licence gate");
+        var follower = Follower(accountId);
+        foreach (var leg in (System.Collections.IEnumerable)Call("BuildScaledLegs", submit, follower)!)
+            Call("SubmitExternalLeg", submit, follower, Account(accountId), leg);
+    }
+
     /// <summary>The add-on's follower config for an account.</summary>
-    public object Follower(string accountId)
+    private object Follower(string accountId)
     {
         var config = typeof(QuantowerSelriZoNt8AccountCopier).GetField("config", BindingFlags.Instance | BindingFlags.NonPublic)!.GetValue(AddOn)!;
         var followers = (System.Collections.IEnumerable)config.GetType().GetProperty("Followers")!.GetValue(config)!;

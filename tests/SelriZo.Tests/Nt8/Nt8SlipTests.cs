@@ -50,11 +50,7 @@ public class Nt8SlipTests
         using var host = new Nt8Host("{'Enabled':true,'LeaderPlatform':'Quantower','Followers':[{'AccountID':'Sim102','Enabled':true,'Multiplier':1.5}]}");
         host.Start();
         var submit = new TradeMessage { Action = SelriZo.Shared.OrderAction.SUBMIT, LeaderOrderID = "QT-7", Instrument = "ESH7", Side = "BUY", Quantity = 3, OrderType = TargetOrderType.LIMIT, LimitPrice = 4990 };
-        host.SendAsQuantower(submit);
-        host.Until(() => host.AuditLog.Contains("LICENSE_BLOCK context=external_leader_submit"), "the licence gate");
-        var follower = host.Follower("Sim102");
-        foreach (var leg in (System.Collections.IEnumerable)host.Call("BuildScaledLegs", submit, follower)!)
-            host.Call("SubmitExternalLeg", submit, follower, Account("Sim102"), leg);
+        host.CopyExternalSubmit(submit, "Sim102");
         Assert.Equal(new[] { "ES 03-27 x4 @4990", "MES 03-27 x5 @4990" }, Describe("Sim102"));
 
         host.SendAsQuantower(new TradeMessage { Action = SelriZo.Shared.OrderAction.MODIFY, LeaderOrderID = "QT-7", Instrument = "ESH7", Side = "BUY", Quantity = 5, OrderType = TargetOrderType.LIMIT, LimitPrice = 4980 });

@@ -99,7 +99,7 @@ public partial class LogsViewModel : ObservableObject
     {
         yield return AppLog.LogPath;
         yield return AppLog.CrashPath;
-        yield return SelriZoPaths.Nt8LogPath;
+        yield return SelriZoPaths.DailyLogPath(SelriZoPaths.Nt8LogPath);
         yield return SelriZoPaths.Nt8BootstrapLogPath;
         yield return SelriZoPaths.QuantowerLogPath;
     }

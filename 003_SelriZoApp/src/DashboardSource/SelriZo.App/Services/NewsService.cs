@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Net.Http;
+using System.Text.Encodings.Web;
 using System.Text.Json;
 using System.Threading;
 using System.Threading.Tasks;
@@ -141,7 +142,7 @@ namespace SelriZo.App.Services
                     }
                 }
 
-                var outputJson = JsonSerializer.Serialize(filteredEvents, new JsonSerializerOptions { WriteIndented = true });
+                var outputJson = JsonSerializer.Serialize(filteredEvents, new JsonSerializerOptions { WriteIndented = true, Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping });
 
                 lock (_lock)
                 {
