@@ -1,7 +1,8 @@
 // Stand-in for the NinjaTrader 8 host: NinjaTrader.Cbi as a simulated broker. Accounts hold orders and positions;
 // orders move through their states and raise OrderUpdate; a market order fills at its instrument's price, a working
 // order when the host fills it; each fill raises ExecutionUpdate and PositionUpdate. Only what the add-on calls, plus
-// the few members a host uses to set it up (Account constructor, Account.All, Instrument.Register, Instrument.Price, Account.Fill).
+// the few members a host uses to set it up (Account constructor, Account.All, Instrument.Register, Instrument.Price,
+// Account.HoldMarketOrders, Account.Fill).
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -223,6 +224,9 @@ namespace NinjaTrader.Cbi
         public ConnectionStatus ConnectionStatus => Connection.Status;
         public Currency Denomination => Currency.UsDollar;
 
+        /// <summary>Host: market orders stay working, as on a slow fill, until the host fills them.</summary>
+        public bool HoldMarketOrders { get; set; }
+
         public IEnumerable<Order> Orders
         {
             get { lock (sync) return orders.ToArray(); }
@@ -284,7 +288,7 @@ namespace NinjaTrader.Cbi
             };
         }
 
-        /// <summary>Submitted, Accepted; a market order then fills at its instrument's price, others work until filled or cancelled.</summary>
+        /// <summary>Submitted, Accepted; a market order then fills at its instrument's price (unless held), others work until filled or cancelled.</summary>
         public void Submit(IEnumerable<Order> submitted)
         {
             var events = new List<Action>();
@@ -297,7 +301,7 @@ namespace NinjaTrader.Cbi
                     orders.Add(order);
                     SetState(order, OrderState.Submitted, events);
                     SetState(order, OrderState.Accepted, events);
-                    if (order.OrderType == OrderType.Market)
+                    if (order.OrderType == OrderType.Market && !HoldMarketOrders)
                         FillLocked(order, order.Instrument.Price, events);
                 }
             }
@@ -352,14 +356,15 @@ namespace NinjaTrader.Cbi
             Submit(closing);
         }
 
-        /// <summary>Host: fills a working order at its limit (or stop) price.</summary>
+        /// <summary>Host: fills a working order at its limit (or stop) price, a held market order at its instrument's price.</summary>
         public void Fill(Order order)
         {
             var events = new List<Action>();
             lock (sync)
             {
                 if (order.Account != this || !order.IsWorking) throw new InvalidOperationException("Order " + order.Id + " is not working on " + Name + ".");
-                FillLocked(order, order.OrderType == OrderType.Limit || order.OrderType == OrderType.StopLimit ? order.LimitPrice : order.StopPrice, events);
+                FillLocked(order, order.OrderType == OrderType.Market ? order.Instrument.Price
+                    : order.OrderType == OrderType.Limit || order.OrderType == OrderType.StopLimit ? order.LimitPrice : order.StopPrice, events);
             }
 
             Raise(events);

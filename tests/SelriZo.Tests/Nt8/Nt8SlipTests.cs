@@ -6,7 +6,7 @@ using static SelriZo.Tests.Nt8.Nt8Host;
 
 namespace SelriZo.Tests.Nt8;
 
-/// <summary>Slips that gave wrong results (issue 4), each through the add-on as NinjaTrader drives it.</summary>
+/// <summary>Slips that gave wrong results (issues 4 and 15), each through the add-on as NinjaTrader drives it.</summary>
 public class Nt8SlipTests
 {
     [Fact]
@@ -75,5 +75,42 @@ public class Nt8SlipTests
 
         host.Until(() => lateFill == 1 && Position("Sim102", "CL 03-27") == 0 && host.AuditLog.Contains("FLATTEN_VERIFY_OK account=Sim102"), "verified flat account");
         Assert.Contains("FLATTEN_RETRY account=Sim102 instrument=CL 03-27 remaining=1", host.AuditLog);
+    }
+
+    [Fact]
+    public void J8_FlattenAccount_SendsNoRetryWhileTheFlattenOrderIsStillWorking()
+    {
+        using var host = new Nt8Host("{'Enabled':true,'LeaderAccount':'Sim101','CleanupFollowersWhenLeaderFlat':false,'Followers':[{'AccountID':'Sim102','Enabled':true,'Multiplier':1}]}");
+        host.Start();
+        Place("Sim102", CbiAction.Buy, 1, "CL 03-27");
+        Account("Sim102").HoldMarketOrders = true;
+
+        host.Command("flatten", ControlCommandAction.FlattenAccount, "Sim102");
+        host.Until(() => Working("Sim102").Length > 0, "the flatten order");
+        Thread.Sleep(1500);
+
+        var flatten = Assert.Single(Working("Sim102"));
+        OnHost(() => Account("Sim102").Fill(flatten));
+        host.Until(() => host.AuditLog.Contains("FLATTEN_VERIFY_OK account=Sim102"), "verified flat account");
+        Assert.Equal(0, Position("Sim102", "CL 03-27"));
+        Assert.DoesNotContain("FLATTEN_RETRY", host.AuditLog);
+    }
+
+    [Fact]
+    public void J6_ContractLimit_KeepsAReducingSellAndBlocksABuyWhileOtherInstrumentsFillTheLimit()
+    {
+        using var host = new Nt8Host("{'Enabled':true,'LeaderAccount':'Sim101','CleanupFollowersWhenLeaderFlat':false,'Followers':[{'AccountID':'Sim102','Enabled':true,'Multiplier':1,'ContractLimit':10,'HardLimitAction':'WarnOnly'}]}");
+        host.Start();
+        Place("Sim102", CbiAction.Buy, 5, "ES 03-27");
+        Place("Sim102", CbiAction.Buy, 8, "CL 03-27");
+        var sell = Place("Sim101", CbiAction.Sell, 2, "ES 03-27", OrderType.Limit, 5020);
+        host.Until(() => host.AuditLog.Contains("LICENSE_BLOCK context=nt8_leader_submit"), "the licence gate");
+
+        host.CopySubmit(sell);
+        Assert.Equal(new[] { "ES 03-27 x2 @5020" }, Describe("Sim102"));
+
+        host.CopySubmit(Place("Sim101", CbiAction.Buy, 1, "ES 03-27", OrderType.Limit, 4990));
+        Assert.Equal(new[] { "ES 03-27 x2 @5020" }, Describe("Sim102"));
+        host.Until(() => host.AuditLog.Contains("RISK_ORDER_BLOCK code=CONTRACT_LIMIT_BLOCK follower=Sim102"), "the blocked buy");
     }
 }

@@ -159,8 +159,8 @@ namespace NinjaTrader.NinjaScript.AddOns
 			{
 				var maxProjectedMini = limit - cumulativePendingMini - System.Math.Max(0, currentMini - currentInstrumentMini);
 				var normalizedQuantity = FromMiniContracts(instrument, System.Math.Max(0, maxProjectedMini));
-				var normalizedSignedQuantity = IsBuySide(side) ? normalizedQuantity : -normalizedQuantity;
-				adjustedQuantity = (int)System.Math.Floor(System.Math.Abs(normalizedSignedQuantity - currentPosition));
+				var normalizedSignedQuantity = projectedPosition >= 0 ? normalizedQuantity : -normalizedQuantity;
+				adjustedQuantity = (int)System.Math.Floor(System.Math.Min(System.Math.Abs(quantity), (normalizedSignedQuantity - currentPosition) * System.Math.Sign(positionDelta)));
 				if (adjustedQuantity <= 0)
 				{
 					var reason = "contract limit leaves no additional capacity currentMini=" + currentMini.ToString("0.########") + " orderMini=" + orderMini.ToString("0.########") + " projectedMini=" + projectedMini.ToString("0.########") + " limitMini=" + limit.ToString("0.########");

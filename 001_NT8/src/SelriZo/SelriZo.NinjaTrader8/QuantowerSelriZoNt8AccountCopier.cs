@@ -619,6 +619,11 @@ namespace NinjaTrader.NinjaScript.AddOns
                             return;
                         }
 
+                        if (account.Orders.Any(o => o.Instrument == instrument && o.OrderType == OrderType.Market && IsWorkingState(o.OrderState)))
+                        {
+                            continue;
+                        }
+
                         Audit("FLATTEN_RETRY account=" + account.Name +
                               " instrument=" + instrument.FullName +
                               " remaining=" + remaining.ToString(CultureInfo.InvariantCulture) +
