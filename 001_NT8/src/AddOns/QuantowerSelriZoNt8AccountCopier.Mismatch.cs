@@ -240,15 +240,15 @@ namespace NinjaTrader.NinjaScript.AddOns
 
             var masterName = target.Instrument?.MasterInstrument?.Name ?? string.Empty;
             ContractFamily? family = null;
-            bool targetIsMini = false;
-            var canOptimize = config != null && config.OptimizeMiniMicroContracts && TryGetContractFamily(masterName, out family, out targetIsMini);
+            bool targetIsMicro = false;
+            var canOptimize = config != null && config.OptimizeMiniMicroContracts && TryGetContractFamily(masterName, out family, out targetIsMicro);
 
             double actualUnits;
             double targetUnits;
             if (canOptimize)
             {
                 actualUnits = GetFamilyNetPositionInMini(account, target.Instrument);
-                targetUnits = targetIsMini ? (target.Quantity / family!.MicroPerMini) : target.Quantity;
+                targetUnits = targetIsMicro ? (target.Quantity / family!.MicroPerMini) : target.Quantity;
             }
             else
             {
@@ -320,7 +320,7 @@ namespace NinjaTrader.NinjaScript.AddOns
                 return;
             }
 
-            var actualBrokerDelta = (canOptimize && targetIsMini) ? (deltaUnits * family!.MicroPerMini) : deltaUnits;
+            var actualBrokerDelta = (canOptimize && targetIsMicro) ? (deltaUnits * family!.MicroPerMini) : deltaUnits;
             ForceSynchronizeNt8Delta(account, target.Instrument, actualBrokerDelta, "Automatic mismatch reconciliation.");
             mismatchFirstSeen.TryRemove(mismatchKey, out _);
         }
@@ -428,8 +428,8 @@ namespace NinjaTrader.NinjaScript.AddOns
 
                     foreach (var target in group)
                     {
-                        TryGetContractFamily(target.Instrument.MasterInstrument.Name, out _, out bool rIsMini);
-                        var microEq = rIsMini ? target.Quantity : (target.Quantity * family!.MicroPerMini);
+                        TryGetContractFamily(target.Instrument.MasterInstrument.Name, out _, out bool targetIsMicro);
+                        var microEq = targetIsMicro ? target.Quantity : (target.Quantity * family!.MicroPerMini);
                         totalTargetInMicros += microEq;
                     }
 
@@ -451,8 +451,8 @@ namespace NinjaTrader.NinjaScript.AddOns
                     }
                     else
                     {
-                        TryGetContractFamily(sourceInstrument.MasterInstrument.Name, out _, out bool sIsMini);
-                        var fallbackQuantity = sIsMini ? totalTargetInMicros : totalTargetInMicros / family.MicroPerMini;
+                        TryGetContractFamily(sourceInstrument.MasterInstrument.Name, out _, out bool sourceIsMicro);
+                        var fallbackQuantity = sourceIsMicro ? totalTargetInMicros : totalTargetInMicros / family.MicroPerMini;
                         optimizedTargets.Add(new ScaledNt8PositionTarget(sourceInstrument, fallbackQuantity));
                     }
                 }

@@ -40,10 +40,10 @@ namespace NinjaTrader.NinjaScript.AddOns
             string exchange = instrument.FullName;
 
             ContractFamily family;
-            bool isMini;
+            bool isMicro;
             if (config == null ||
                 !config.OptimizeMiniMicroContracts ||
-                !TryGetContractFamily(familyKey, out family, out isMini))
+                !TryGetContractFamily(familyKey, out family, out isMicro))
             {
                 int contracts = FloorContracts(Math.Abs(signedPosition) * follower.Multiplier);
                 return contracts <= 0
@@ -54,7 +54,7 @@ namespace NinjaTrader.NinjaScript.AddOns
             // NinjaTrader Quantity is contract count. Micro-equivalent units are only
             // used internally to split the target into mini and micro contracts.
             double rawEquivalent = Math.Abs(signedPosition) * follower.Multiplier *
-                (isMini ? 1d : family.MicroPerMini);
+                (isMicro ? 1d : family.MicroPerMini);
             int totalEquivalent = FloorContracts(rawEquivalent);
             if (totalEquivalent <= 0)
             {
@@ -310,8 +310,8 @@ namespace NinjaTrader.NinjaScript.AddOns
 
             string contractFamily = instrument.MasterInstrument?.Name ?? string.Empty;
             ContractFamily family;
-            bool isMini;
-            if (config != null && config.OptimizeMiniMicroContracts && TryGetContractFamily(contractFamily, out family, out isMini))
+            bool isMicro;
+            if (config != null && config.OptimizeMiniMicroContracts && TryGetContractFamily(contractFamily, out family, out isMicro))
             {
                 return accountId + "|FAMILY|" + family.MiniSymbol;
             }
