@@ -186,8 +186,7 @@ namespace NinjaTrader.NinjaScript.AddOns
 		{
 			try
 			{
-				DateTime localStart = periodStart.ToUniversalTime();
-				long utcTicksStart = localStart.Ticks;
+				long utcTicksStart = periodStart.ToUniversalTime().Ticks;
 
 				List<DateTime> monthDates = new List<DateTime>();
 				monthDates.Add(periodStart);
@@ -562,9 +561,9 @@ namespace NinjaTrader.NinjaScript.AddOns
 		// instrument that is not part of a known mini/micro pair.
 		private static double ToMiniContracts(Instrument instrument, double quantity)
 		{
-			string family = instrument != null && instrument.MasterInstrument != null ? instrument.MasterInstrument.Name ?? string.Empty : string.Empty;
-			string base0 = family.ToUpperInvariant();
-			if (base0 == "MES" || base0 == "MNQ" || base0 == "MYM" || base0 == "M2K")
+			string master = instrument != null && instrument.MasterInstrument != null ? instrument.MasterInstrument.Name ?? string.Empty : string.Empty;
+			string symbol = master.ToUpperInvariant();
+			if (symbol == "MES" || symbol == "MNQ" || symbol == "MYM" || symbol == "M2K")
 				return Math.Abs(quantity) / 10.0;
 			return Math.Abs(quantity);
 		}
@@ -574,9 +573,9 @@ namespace NinjaTrader.NinjaScript.AddOns
 		// 10 micros for MES/MNQ/MYM/M2K; 1 ES = 1 ES for ES/NQ/etc).
 		private static double FromMiniContracts(Instrument instrument, double miniQuantity)
 		{
-			string family = (instrument != null && instrument.MasterInstrument != null ? instrument.MasterInstrument.Name : string.Empty);
-			string base0 = family != null ? family.ToUpperInvariant() : string.Empty;
-			if (base0 == "MES" || base0 == "MNQ" || base0 == "MYM" || base0 == "M2K")
+			string master = (instrument != null && instrument.MasterInstrument != null ? instrument.MasterInstrument.Name : string.Empty);
+			string symbol = master != null ? master.ToUpperInvariant() : string.Empty;
+			if (symbol == "MES" || symbol == "MNQ" || symbol == "MYM" || symbol == "M2K")
 				return Math.Abs(miniQuantity) * 10.0;
 			return Math.Abs(miniQuantity);
 		}

@@ -37,7 +37,7 @@ namespace NinjaTrader.NinjaScript.AddOns
 
             int sign = signedPosition > 0d ? 1 : -1;
             string familyKey = instrument.MasterInstrument.Name;
-            string exchange = instrument.FullName;
+            string fullName = instrument.FullName;
 
             ContractFamily family;
             bool isMicro;
@@ -78,13 +78,13 @@ namespace NinjaTrader.NinjaScript.AddOns
                     }
 
                     targets.Add(new ScaledNt8PositionTarget(
-                        ResolveSiblingInstrument(exchange, familyKey, family.MiniSymbol),
+                        ResolveSiblingInstrument(fullName, familyKey, family.MiniSymbol),
                         sign * minis));
                 }
                 else if (microRemainder > 0)
                 {
                     targets.Add(new ScaledNt8PositionTarget(
-                        ResolveSiblingInstrument(exchange, familyKey, family.MicroSymbol),
+                        ResolveSiblingInstrument(fullName, familyKey, family.MicroSymbol),
                         sign * microRemainder));
                 }
             }
@@ -93,14 +93,14 @@ namespace NinjaTrader.NinjaScript.AddOns
                 if (minis > 0)
                 {
                     targets.Add(new ScaledNt8PositionTarget(
-                        ResolveSiblingInstrument(exchange, familyKey, family.MiniSymbol),
+                        ResolveSiblingInstrument(fullName, familyKey, family.MiniSymbol),
                         sign * minis));
                 }
 
                 if (microRemainder > 0)
                 {
                     targets.Add(new ScaledNt8PositionTarget(
-                        ResolveSiblingInstrument(exchange, familyKey, family.MicroSymbol),
+                        ResolveSiblingInstrument(fullName, familyKey, family.MicroSymbol),
                         sign * microRemainder));
                 }
             }
@@ -308,10 +308,10 @@ namespace NinjaTrader.NinjaScript.AddOns
                 return BuildMismatchKey(accountId, string.Empty);
             }
 
-            string contractFamily = instrument.MasterInstrument?.Name ?? string.Empty;
+            string masterName = instrument.MasterInstrument?.Name ?? string.Empty;
             ContractFamily family;
             bool isMicro;
-            if (config != null && config.OptimizeMiniMicroContracts && TryGetContractFamily(contractFamily, out family, out isMicro))
+            if (config != null && config.OptimizeMiniMicroContracts && TryGetContractFamily(masterName, out family, out isMicro))
             {
                 return accountId + "|FAMILY|" + family.MiniSymbol;
             }
