@@ -137,7 +137,7 @@ namespace NinjaTrader.NinjaScript.AddOns
         private static string CopyParentLeaderOrderId(string orderName)
         {
             if (string.IsNullOrWhiteSpace(orderName)) return string.Empty;
-            const string marker = "QTB_NT8_COPY|";
+            const string marker = CopyTag + "|";
             if (!orderName.StartsWith(marker, StringComparison.Ordinal)) return string.Empty;
             string payload = orderName.Substring(marker.Length);
             if (payload.StartsWith("EXT|", System.StringComparison.Ordinal)) payload = payload.Substring(4);

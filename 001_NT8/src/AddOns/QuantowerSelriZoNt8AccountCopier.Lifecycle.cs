@@ -252,7 +252,7 @@ namespace NinjaTrader.NinjaScript.AddOns
 
             string leaderOrderIdForLog = string.Empty;
             string orderName = e.Order.Name ?? string.Empty;
-            if (orderName.StartsWith("QTB_NT8_COPY|"))
+            if (orderName.StartsWith(CopyTag + "|"))
             {
                 leaderOrderIdForLog = CopyParentLeaderOrderId(orderName);
             }

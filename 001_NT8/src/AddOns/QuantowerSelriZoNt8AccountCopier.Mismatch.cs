@@ -280,7 +280,7 @@ namespace NinjaTrader.NinjaScript.AddOns
             }
 
             var firstSeen = mismatchFirstSeen.GetOrAdd(mismatchKey, _ => DateTime.UtcNow);
-            if ((DateTime.UtcNow - firstSeen).TotalMilliseconds < 2000)
+            if ((DateTime.UtcNow - firstSeen).TotalMilliseconds < MismatchStableMs)
                 return;
 
             if (follower.RequireManualApprovalForMismatches)

@@ -681,7 +681,7 @@ namespace NinjaTrader.NinjaScript.AddOns
 					if (ControlCommandSafety.IsExpired(command, DateTime.UtcNow.Ticks))
 					{
 						Audit("COMMAND_EXPIRED file=" + Path.GetFileName(file) + " action=" + command.Action.ToString() + " createdUtcTicks=" + command.CreatedUtcTicks.ToString());
-						WriteCommandAck(command, ControlCommandAckStatus.Expired, "Command was older than " + 60000.ToString() + " ms and was ignored.");
+						WriteCommandAck(command, ControlCommandAckStatus.Expired, "Command was older than " + ControlCommandSafety.MaxCommandAgeMs.ToString() + " ms and was ignored.");
 						MoveCommandFile(file, processedDir);
 						continue;
 					}
