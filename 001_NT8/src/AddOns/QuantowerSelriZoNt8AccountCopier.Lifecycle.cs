@@ -263,8 +263,7 @@ namespace NinjaTrader.NinjaScript.AddOns
 
             if (!string.IsNullOrEmpty(leaderOrderIdForLog))
             {
-                double q = e.Order.Quantity;
-                double pr = e.Order.LimitPrice > 0 ? e.Order.LimitPrice : (e.Order.StopPrice > 0 ? e.Order.StopPrice : e.Order.AverageFillPrice);
+                double price = e.Order.LimitPrice > 0 ? e.Order.LimitPrice : (e.Order.StopPrice > 0 ? e.Order.StopPrice : e.Order.AverageFillPrice);
                 double mult = 1.0;
                 if (!IsLeaderOrder(e.Order))
                 {
@@ -285,8 +284,8 @@ namespace NinjaTrader.NinjaScript.AddOns
                     Platform = "NT8",
                     State = e.OrderState.ToString(),
                     TimestampUtcTicks = DateTime.UtcNow.Ticks,
-                    Quantity = q,
-                    Price = pr,
+                    Quantity = e.Order.Quantity,
+                    Price = price,
                     Multiplier = mult,
                     LocalDispatchMs = IsLeaderOrder(e.Order) ? 0 : GetLocalSubmitMs(e.Order)
                 });

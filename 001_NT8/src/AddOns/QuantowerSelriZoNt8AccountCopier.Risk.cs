@@ -285,36 +285,33 @@ namespace NinjaTrader.NinjaScript.AddOns
 			Audit("ACCOUNT_DISABLED follower=" + follower.AccountID + " reason=" + reason);
 			if (string.Equals(action, "WarnOnly", StringComparison.OrdinalIgnoreCase) || string.Equals(action, "DisableOnly", StringComparison.OrdinalIgnoreCase))
 				return;
-			Account capturedAccount = account;
-			string capturedFollowerId = follower.AccountID;
-			string capturedAction = action;
 			System.Windows.Application.Current.Dispatcher.InvokeAsync(() =>
 			{
 				try
 				{
-					if (string.Equals(capturedAction, "CancelOrders", StringComparison.OrdinalIgnoreCase) || string.Equals(capturedAction, "FlattenAndDisable", StringComparison.OrdinalIgnoreCase) || string.IsNullOrWhiteSpace(capturedAction))
+					if (string.Equals(action, "CancelOrders", StringComparison.OrdinalIgnoreCase) || string.Equals(action, "FlattenAndDisable", StringComparison.OrdinalIgnoreCase) || string.IsNullOrWhiteSpace(action))
 					{
 						// Profit/daily-loss breaches must cancel ALL working orders on the
 						// follower account (not just stops) so pending entries/targets cannot
 						// fill the account back up.
-						Order[] activeOrders = capturedAccount.Orders.Where(o => IsWorkingState(o.OrderState)).ToArray();
+						Order[] activeOrders = account.Orders.Where(o => IsWorkingState(o.OrderState)).ToArray();
 						if (activeOrders.Length > 0)
 						{
-							capturedAccount.Cancel(activeOrders);
+							account.Cancel(activeOrders);
 						}
 					}
 				}
 				catch (Exception exCancel)
 				{
-					Audit("ACCOUNT_CANCEL_ERROR follower=" + capturedFollowerId + " error=" + exCancel.Message);
+					Audit("ACCOUNT_CANCEL_ERROR follower=" + follower.AccountID + " error=" + exCancel.Message);
 				}
 
-				if (string.Equals(capturedAction, "CancelOrders", StringComparison.OrdinalIgnoreCase))
+				if (string.Equals(action, "CancelOrders", StringComparison.OrdinalIgnoreCase))
 					return;
 
 				try
 				{
-					var instruments = capturedAccount.Positions
+					var instruments = account.Positions
 						.Where(p => p.MarketPosition != MarketPosition.Flat && p.Quantity != 0)
 						.Select(p => p.Instrument)
 						.Distinct()
@@ -322,12 +319,12 @@ namespace NinjaTrader.NinjaScript.AddOns
 					if (instruments.Length > 0)
 					{
 						// In NT8, Flatten submits closing market orders to close existing positions.
-						capturedAccount.Flatten(instruments);
+						account.Flatten(instruments);
 					}
 				}
 				catch (Exception exFlat)
 				{
-					Audit("ACCOUNT_FLATTEN_ERROR follower=" + capturedFollowerId + " error=" + exFlat.Message);
+					Audit("ACCOUNT_FLATTEN_ERROR follower=" + follower.AccountID + " error=" + exFlat.Message);
 				}
 			});
 		}
