@@ -443,19 +443,19 @@ namespace SelriZo.Shared
             {
                 // Execution Logs
                 var map = new System.Collections.Generic.Dictionary<string, System.Text.StringBuilder>(StringComparer.OrdinalIgnoreCase);
-                TradeExecution e;
-                while (_queue.TryDequeue(out e))
+                TradeExecution execution;
+                while (_queue.TryDequeue(out execution))
                 {
                     try
                     {
-                        string file = GetJournalPath(e);
+                        string file = GetJournalPath(execution);
                         System.Text.StringBuilder sb;
                         if (!map.TryGetValue(file, out sb))
                         {
                             sb = new System.Text.StringBuilder();
                             map[file] = sb;
                         }
-                        sb.Append(SerializeExecution(e)).Append(Environment.NewLine);
+                        sb.Append(SerializeExecution(execution)).Append(Environment.NewLine);
                     }
                     catch { /* Never let one bad execution object stop all workers */ }
                 }
@@ -467,19 +467,19 @@ namespace SelriZo.Shared
                 
                 // Latency Logs
                 var latencyMap = new System.Collections.Generic.Dictionary<string, System.Text.StringBuilder>(StringComparer.OrdinalIgnoreCase);
-                OrderLatencyRecord l;
-                while (_latencyQueue.TryDequeue(out l))
+                OrderLatencyRecord latency;
+                while (_latencyQueue.TryDequeue(out latency))
                 {
                     try
                     {
-                        string file = GetLatencyPath(l);
+                        string file = GetLatencyPath(latency);
                         System.Text.StringBuilder sb;
                         if (!latencyMap.TryGetValue(file, out sb))
                         {
                             sb = new System.Text.StringBuilder();
                             latencyMap[file] = sb;
                         }
-                        sb.Append(SerializeLatency(l)).Append(Environment.NewLine);
+                        sb.Append(SerializeLatency(latency)).Append(Environment.NewLine);
                     }
                     catch { /* Never let one bad latency object stop all workers */ }
                 }
