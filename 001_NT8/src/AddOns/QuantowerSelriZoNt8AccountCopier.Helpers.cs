@@ -110,10 +110,10 @@ namespace NinjaTrader.NinjaScript.AddOns
 			var positionDelta = IsBuySide(side) ? System.Math.Abs(quantity) : -System.Math.Abs(quantity);
 			var projectedPosition = currentPosition + positionDelta;
 			var openPositions = account.Positions.Count(p => p.MarketPosition != NinjaTrader.Cbi.MarketPosition.Flat && p.Quantity != 0);
-			var oppositeFlip = System.Math.Abs(currentPosition) < 0.0000001 && System.Math.Abs(projectedPosition) > 0.0000001;
-			var increasesOrFlips = currentPosition >= 0 && positionDelta > 0 || currentPosition <= 0 && positionDelta < 0;
+			var opensPosition = System.Math.Abs(currentPosition) < 0.0000001 && System.Math.Abs(projectedPosition) > 0.0000001;
+			var opensOrIncreases = currentPosition >= 0 && positionDelta > 0 || currentPosition <= 0 && positionDelta < 0;
 
-			if (increasesOrFlips)
+			if (opensOrIncreases)
 			{
 				if (follower.MaxDailyTrades > 0 && state.DailyTradesCount >= follower.MaxDailyTrades)
 				{
@@ -143,7 +143,7 @@ namespace NinjaTrader.NinjaScript.AddOns
 				}
 			}
 
-			if (follower.MaxOpenPositions > 0 && openPositions + (oppositeFlip ? 1 : 0) > follower.MaxOpenPositions)
+			if (follower.MaxOpenPositions > 0 && openPositions + (opensPosition ? 1 : 0) > follower.MaxOpenPositions)
 			{
 				LockOrWarn(account, follower, state, "MAX_POSITION_BLOCK", "max open positions would be exceeded current=" + openPositions.ToString() + " limit=" + follower.MaxOpenPositions.ToString(), follower.HardLimitAction, false);
 				return false;
