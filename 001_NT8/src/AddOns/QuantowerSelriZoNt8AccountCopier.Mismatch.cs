@@ -144,13 +144,13 @@ namespace NinjaTrader.NinjaScript.AddOns
                 ContractFamily? family = null;
                 bool isMicro = false;
                 var inMini = config != null && config.OptimizeMiniMicroContracts && TryGetContractFamily(target.Instrument.MasterInstrument?.Name ?? string.Empty, out family, out isMicro);
-                var leader = inMini && isMicro ? target.Quantity / family!.MicroPerMini : target.Quantity;
+                var leaderTarget = inMini && isMicro ? target.Quantity / family!.MicroPerMini : target.Quantity;
                 var actual = inMini ? GetFamilyNetPositionInMini(account, target.Instrument) : GetNetPosition(account, target.Instrument);
-                var delta = leader - actual;
+                var delta = leaderTarget - actual;
                 if (Math.Abs(delta) < 0.0000001)
                     return null;
 
-                return new Nt8MismatchTarget(account, target.Instrument, leader, actual, delta);
+                return new Nt8MismatchTarget(account, target.Instrument, leaderTarget, actual, delta);
             }
 
             return null;
