@@ -186,8 +186,7 @@ namespace NinjaTrader.NinjaScript.AddOns
 		{
 			try
 			{
-				DateTime localStart = periodStart.ToUniversalTime();
-				long utcTicksStart = localStart.Ticks;
+				long utcTicksStart = periodStart.ToUniversalTime().Ticks;
 
 				List<DateTime> monthDates = new List<DateTime>();
 				monthDates.Add(periodStart);
@@ -286,36 +285,33 @@ namespace NinjaTrader.NinjaScript.AddOns
 			Audit("ACCOUNT_DISABLED follower=" + follower.AccountID + " reason=" + reason);
 			if (string.Equals(action, "WarnOnly", StringComparison.OrdinalIgnoreCase) || string.Equals(action, "DisableOnly", StringComparison.OrdinalIgnoreCase))
 				return;
-			Account capturedAccount = account;
-			string capturedFollowerId = follower.AccountID;
-			string capturedAction = action;
 			System.Windows.Application.Current.Dispatcher.InvokeAsync(() =>
 			{
 				try
 				{
-					if (string.Equals(capturedAction, "CancelOrders", StringComparison.OrdinalIgnoreCase) || string.Equals(capturedAction, "FlattenAndDisable", StringComparison.OrdinalIgnoreCase) || string.IsNullOrWhiteSpace(capturedAction))
+					if (string.Equals(action, "CancelOrders", StringComparison.OrdinalIgnoreCase) || string.Equals(action, "FlattenAndDisable", StringComparison.OrdinalIgnoreCase) || string.IsNullOrWhiteSpace(action))
 					{
 						// Profit/daily-loss breaches must cancel ALL working orders on the
 						// follower account (not just stops) so pending entries/targets cannot
 						// fill the account back up.
-						Order[] activeOrders = capturedAccount.Orders.Where(o => IsWorkingState(o.OrderState)).ToArray();
+						Order[] activeOrders = account.Orders.Where(o => IsWorkingState(o.OrderState)).ToArray();
 						if (activeOrders.Length > 0)
 						{
-							capturedAccount.Cancel(activeOrders);
+							account.Cancel(activeOrders);
 						}
 					}
 				}
 				catch (Exception exCancel)
 				{
-					Audit("ACCOUNT_CANCEL_ERROR follower=" + capturedFollowerId + " error=" + exCancel.Message);
+					Audit("ACCOUNT_CANCEL_ERROR follower=" + follower.AccountID + " error=" + exCancel.Message);
 				}
 
-				if (string.Equals(capturedAction, "CancelOrders", StringComparison.OrdinalIgnoreCase))
+				if (string.Equals(action, "CancelOrders", StringComparison.OrdinalIgnoreCase))
 					return;
 
 				try
 				{
-					var instruments = capturedAccount.Positions
+					var instruments = account.Positions
 						.Where(p => p.MarketPosition != MarketPosition.Flat && p.Quantity != 0)
 						.Select(p => p.Instrument)
 						.Distinct()
@@ -323,12 +319,12 @@ namespace NinjaTrader.NinjaScript.AddOns
 					if (instruments.Length > 0)
 					{
 						// In NT8, Flatten submits closing market orders to close existing positions.
-						capturedAccount.Flatten(instruments);
+						account.Flatten(instruments);
 					}
 				}
 				catch (Exception exFlat)
 				{
-					Audit("ACCOUNT_FLATTEN_ERROR follower=" + capturedFollowerId + " error=" + exFlat.Message);
+					Audit("ACCOUNT_FLATTEN_ERROR follower=" + follower.AccountID + " error=" + exFlat.Message);
 				}
 			});
 		}
@@ -562,9 +558,9 @@ namespace NinjaTrader.NinjaScript.AddOns
 		// instrument that is not part of a known mini/micro pair.
 		private static double ToMiniContracts(Instrument instrument, double quantity)
 		{
-			string family = instrument != null && instrument.MasterInstrument != null ? instrument.MasterInstrument.Name ?? string.Empty : string.Empty;
-			string base0 = family.ToUpperInvariant();
-			if (base0 == "MES" || base0 == "MNQ" || base0 == "MYM" || base0 == "M2K")
+			string master = instrument != null && instrument.MasterInstrument != null ? instrument.MasterInstrument.Name ?? string.Empty : string.Empty;
+			string symbol = master.ToUpperInvariant();
+			if (symbol == "MES" || symbol == "MNQ" || symbol == "MYM" || symbol == "M2K")
 				return Math.Abs(quantity) / 10.0;
 			return Math.Abs(quantity);
 		}
@@ -574,9 +570,9 @@ namespace NinjaTrader.NinjaScript.AddOns
 		// 10 micros for MES/MNQ/MYM/M2K; 1 ES = 1 ES for ES/NQ/etc).
 		private static double FromMiniContracts(Instrument instrument, double miniQuantity)
 		{
-			string family = (instrument != null && instrument.MasterInstrument != null ? instrument.MasterInstrument.Name : string.Empty);
-			string base0 = family != null ? family.ToUpperInvariant() : string.Empty;
-			if (base0 == "MES" || base0 == "MNQ" || base0 == "MYM" || base0 == "M2K")
+			string master = (instrument != null && instrument.MasterInstrument != null ? instrument.MasterInstrument.Name : string.Empty);
+			string symbol = master != null ? master.ToUpperInvariant() : string.Empty;
+			if (symbol == "MES" || symbol == "MNQ" || symbol == "MYM" || symbol == "M2K")
 				return Math.Abs(miniQuantity) * 10.0;
 			return Math.Abs(miniQuantity);
 		}
@@ -682,7 +678,7 @@ namespace NinjaTrader.NinjaScript.AddOns
 					if (ControlCommandSafety.IsExpired(command, DateTime.UtcNow.Ticks))
 					{
 						Audit("COMMAND_EXPIRED file=" + Path.GetFileName(file) + " action=" + command.Action.ToString() + " createdUtcTicks=" + command.CreatedUtcTicks.ToString());
-						WriteCommandAck(command, ControlCommandAckStatus.Expired, "Command was older than " + 60000.ToString() + " ms and was ignored.");
+						WriteCommandAck(command, ControlCommandAckStatus.Expired, "Command was older than " + ControlCommandSafety.MaxCommandAgeMs.ToString() + " ms and was ignored.");
 						MoveCommandFile(file, processedDir);
 						continue;
 					}

@@ -252,7 +252,7 @@ namespace NinjaTrader.NinjaScript.AddOns
 
             string leaderOrderIdForLog = string.Empty;
             string orderName = e.Order.Name ?? string.Empty;
-            if (orderName.StartsWith("QTB_NT8_COPY|"))
+            if (orderName.StartsWith(CopyTag + "|"))
             {
                 leaderOrderIdForLog = CopyParentLeaderOrderId(orderName);
             }
@@ -263,8 +263,7 @@ namespace NinjaTrader.NinjaScript.AddOns
 
             if (!string.IsNullOrEmpty(leaderOrderIdForLog))
             {
-                double q = e.Order.Quantity;
-                double pr = e.Order.LimitPrice > 0 ? e.Order.LimitPrice : (e.Order.StopPrice > 0 ? e.Order.StopPrice : e.Order.AverageFillPrice);
+                double price = e.Order.LimitPrice > 0 ? e.Order.LimitPrice : (e.Order.StopPrice > 0 ? e.Order.StopPrice : e.Order.AverageFillPrice);
                 double mult = 1.0;
                 if (!IsLeaderOrder(e.Order))
                 {
@@ -285,8 +284,8 @@ namespace NinjaTrader.NinjaScript.AddOns
                     Platform = "NT8",
                     State = e.OrderState.ToString(),
                     TimestampUtcTicks = DateTime.UtcNow.Ticks,
-                    Quantity = q,
-                    Price = pr,
+                    Quantity = e.Order.Quantity,
+                    Price = price,
                     Multiplier = mult,
                     LocalDispatchMs = IsLeaderOrder(e.Order) ? 0 : GetLocalSubmitMs(e.Order)
                 });

@@ -37,13 +37,13 @@ namespace NinjaTrader.NinjaScript.AddOns
 
             int sign = signedPosition > 0d ? 1 : -1;
             string familyKey = instrument.MasterInstrument.Name;
-            string exchange = instrument.FullName;
+            string fullName = instrument.FullName;
 
             ContractFamily family;
-            bool isMini;
+            bool isMicro;
             if (config == null ||
                 !config.OptimizeMiniMicroContracts ||
-                !TryGetContractFamily(familyKey, out family, out isMini))
+                !TryGetContractFamily(familyKey, out family, out isMicro))
             {
                 int contracts = FloorContracts(Math.Abs(signedPosition) * follower.Multiplier);
                 return contracts <= 0
@@ -54,7 +54,7 @@ namespace NinjaTrader.NinjaScript.AddOns
             // NinjaTrader Quantity is contract count. Micro-equivalent units are only
             // used internally to split the target into mini and micro contracts.
             double rawEquivalent = Math.Abs(signedPosition) * follower.Multiplier *
-                (isMini ? 1d : family.MicroPerMini);
+                (isMicro ? 1d : family.MicroPerMini);
             int totalEquivalent = FloorContracts(rawEquivalent);
             if (totalEquivalent <= 0)
             {
@@ -78,13 +78,13 @@ namespace NinjaTrader.NinjaScript.AddOns
                     }
 
                     targets.Add(new ScaledNt8PositionTarget(
-                        ResolveSiblingInstrument(exchange, familyKey, family.MiniSymbol),
+                        ResolveSiblingInstrument(fullName, familyKey, family.MiniSymbol),
                         sign * minis));
                 }
                 else if (microRemainder > 0)
                 {
                     targets.Add(new ScaledNt8PositionTarget(
-                        ResolveSiblingInstrument(exchange, familyKey, family.MicroSymbol),
+                        ResolveSiblingInstrument(fullName, familyKey, family.MicroSymbol),
                         sign * microRemainder));
                 }
             }
@@ -93,14 +93,14 @@ namespace NinjaTrader.NinjaScript.AddOns
                 if (minis > 0)
                 {
                     targets.Add(new ScaledNt8PositionTarget(
-                        ResolveSiblingInstrument(exchange, familyKey, family.MiniSymbol),
+                        ResolveSiblingInstrument(fullName, familyKey, family.MiniSymbol),
                         sign * minis));
                 }
 
                 if (microRemainder > 0)
                 {
                     targets.Add(new ScaledNt8PositionTarget(
-                        ResolveSiblingInstrument(exchange, familyKey, family.MicroSymbol),
+                        ResolveSiblingInstrument(fullName, familyKey, family.MicroSymbol),
                         sign * microRemainder));
                 }
             }
@@ -308,10 +308,10 @@ namespace NinjaTrader.NinjaScript.AddOns
                 return BuildMismatchKey(accountId, string.Empty);
             }
 
-            string contractFamily = instrument.MasterInstrument?.Name ?? string.Empty;
+            string masterName = instrument.MasterInstrument?.Name ?? string.Empty;
             ContractFamily family;
-            bool isMini;
-            if (config != null && config.OptimizeMiniMicroContracts && TryGetContractFamily(contractFamily, out family, out isMini))
+            bool isMicro;
+            if (config != null && config.OptimizeMiniMicroContracts && TryGetContractFamily(masterName, out family, out isMicro))
             {
                 return accountId + "|FAMILY|" + family.MiniSymbol;
             }
