@@ -1,253 +1,482 @@
 using System;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.IO;
 using System.Linq;
+using System.Text.Json;
+using System.Threading.Tasks;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 using SelriZo.Shared;
+using SelriZo.App.Services;
+using LiveChartsCore;
+using LiveChartsCore.SkiaSharpView;
+using LiveChartsCore.Kernel.Sketches;
+using SkiaSharp;
+using SelriZo.App.Models;
 
 namespace IxlaNia.ViewModels
 {
     public partial class JournalViewModel : ObservableObject
     {
-        private List<TradeExecution> BuildLatencyExecutionScope()
+        private List<TradeExecution> _allTrades = new();
+        private List<OrderLatencyRecord> _allLatencies = new();
+        
+        private readonly ConfigService _configService = new();
+
+        [ObservableProperty]
+        private ObservableCollection<TradeExecution> trades = new();
+
+        [ObservableProperty]
+        private ObservableCollection<LatencyLeaderRow> latencyRecords = new();
+
+        [ObservableProperty]
+        private ObservableCollection<CalendarWeekModel> calendarWeeks = new();
+        
+        [ObservableProperty]
+        private string currentMonthName = "-";
+
+        [ObservableProperty]
+        private string totalNetProfit = "-";
+
+        [ObservableProperty]
+        private string expectancyFormatted = "-";
+
+        [ObservableProperty]
+        private string sqnFormatted = "-";
+
+        [ObservableProperty]
+        private string holdingTimeRatioFormatted = "-";
+
+        [ObservableProperty]
+        private string streakFormatted = "-";
+
+        [ObservableProperty]
+        private string payoutRatio = "-";
+
+        [ObservableProperty]
+        private string winRateLongShort = "0.0%";
+
+        [ObservableProperty]
+        private string avgWinTrade = "-";
+
+        [ObservableProperty]
+        private string avgLossTrade = "-";
+
+        [ObservableProperty]
+        private string largestProfitTrade = "-";
+
+        [ObservableProperty]
+        private string largestLossTrade = "-";
+
+        [ObservableProperty]
+        private ISeries[] series = Array.Empty<ISeries>();
+
+        [ObservableProperty]
+        private ICartesianAxis[] xAxes = Array.Empty<ICartesianAxis>();
+
+        [ObservableProperty]
+        private ICartesianAxis[] yAxes = Array.Empty<ICartesianAxis>();
+
+        [ObservableProperty]
+        private ISeries[] dayOfWeekSeries = Array.Empty<ISeries>();
+
+        [ObservableProperty]
+        private ICartesianAxis[] dayOfWeekXAxes = Array.Empty<ICartesianAxis>();
+
+        [ObservableProperty]
+        private ICartesianAxis[] dayOfWeekYAxes = Array.Empty<ICartesianAxis>();
+
+        [ObservableProperty]
+        private ISeries[] hourSeries = Array.Empty<ISeries>();
+
+        [ObservableProperty]
+        private ICartesianAxis[] hourXAxes = Array.Empty<ICartesianAxis>();
+
+        [ObservableProperty]
+        private ICartesianAxis[] hourYAxes = Array.Empty<ICartesianAxis>();
+
+        [ObservableProperty]
+        private ISeries[] instrumentSeries = Array.Empty<ISeries>();
+
+        [ObservableProperty]
+        private ICartesianAxis[] instrumentXAxes = Array.Empty<ICartesianAxis>();
+
+        [ObservableProperty]
+        private ICartesianAxis[] instrumentYAxes = Array.Empty<ICartesianAxis>();
+
+        [ObservableProperty]
+        private ISeries[] sidePnlSeries = Array.Empty<ISeries>();
+
+        [ObservableProperty]
+        private ICartesianAxis[] sidePnlXAxes = Array.Empty<ICartesianAxis>();
+
+        [ObservableProperty]
+        private ICartesianAxis[] sidePnlYAxes = Array.Empty<ICartesianAxis>();
+
+        [ObservableProperty]
+        private ISeries[] platformSeries = Array.Empty<ISeries>();
+
+        [ObservableProperty]
+        private ISeries[] seriesHolding = Array.Empty<ISeries>();
+
+        [ObservableProperty]
+        private ICartesianAxis[] holdingXAxes = Array.Empty<ICartesianAxis>();
+
+        [ObservableProperty]
+        private ICartesianAxis[] holdingYAxes = Array.Empty<ICartesianAxis>();
+
+        public List<string> WeekDays { get; } = new List<string>
         {
-            IEnumerable<TradeExecution> query = _allTrades.AsEnumerable();
+            "Mon",
+            "Tue",
+            "Wed",
+            "Thu",
+            "Fri",
+            "Sat",
+            "Sun"
+        };
+
+        [ObservableProperty]
+        private string latencyHeaderText = "";
+
+        [ObservableProperty]
+        private ISeries[] scatterSeries = Array.Empty<ISeries>();
+
+        [ObservableProperty]
+        private ISeries[] seriesScatterSent = Array.Empty<ISeries>();
+
+        [ObservableProperty]
+        private ICartesianAxis[] scatterXAxes = Array.Empty<ICartesianAxis>();
+
+        [ObservableProperty]
+        private ICartesianAxis[] scatterYAxes = Array.Empty<ICartesianAxis>();
+
+        [ObservableProperty]
+        private ISeries[] seriesScatterRejected = Array.Empty<ISeries>();
+
+        [ObservableProperty]
+        private ObservableCollection<AccountSummary> accountSummaries = new();
+
+        [ObservableProperty]
+        private ObservableCollection<SymbolSummary> symbolSummaries = new();
+
+        [ObservableProperty]
+        private ObservableCollection<SlippageRecord> slippageDetails = new();
+
+        [ObservableProperty]
+        private string avgSlippage = "-";
+
+        [ObservableProperty]
+        private string maxSlippage = "-";
+
+        [ObservableProperty]
+        private ObservableCollection<string> availableAccounts = new();
+
+        private string _selectedAccount = "All Accounts";
+
+        [ObservableProperty]
+        private ObservableCollection<string> availablePlatforms = new();
+
+        private string _selectedPlatform = "All Platforms";
+
+        private string _selectedSide = "All";
+
+        [ObservableProperty]
+        private ObservableCollection<string> availableDateRanges = new() { "All Time", "Today", "Yesterday", "This Week", "This Month" };
+
+        private string _selectedDateRange = "Today";
+
+        public JournalViewModel()
+        {
+            YAxes = new ICartesianAxis[]
+            {
+                CreateAxis(null, 0, "PnL", x => Converters.Formatters.FormatCurrency(x))
+            };
+
+            DayOfWeekYAxes = CreatePnlAxes();
+            HourYAxes = CreatePnlAxes();
+            InstrumentYAxes = CreatePnlAxes();
+            
+            AvailableAccounts.Add("All Accounts");
+            AvailablePlatforms.Add("All Platforms");
+            
+            _currentCalendarMonth = GetNyTime(DateTime.UtcNow.Ticks).Date;
+
+            ScatterYAxes = new ICartesianAxis[]
+            {
+                CreateAxis(null, 0, "PnL", val => Converters.Formatters.FormatCurrency(val))
+            };
+            ScatterXAxes = new ICartesianAxis[]
+            {
+                CreateAxis(null, 0, "Duration (minutes)", val => $"{val:0.0} min")
+            };
+        }
+
+        [RelayCommand]
+        private void PreviousMonth()
+        {
+            _currentCalendarMonth = _currentCalendarMonth.AddMonths(-1);
+            BuildCalendar(System.Linq.Enumerable.ToList(Trades));
+        }
+
+        [RelayCommand]
+        private void NextMonth()
+        {
+            _currentCalendarMonth = _currentCalendarMonth.AddMonths(1);
+            BuildCalendar(System.Linq.Enumerable.ToList(Trades));
+        }
+
+        public async Task LoadDataAsync()
+        {
+            IsLoading = true;
+            try
+            {
+                _allTrades.Clear();
+                var journalDir = SelriZoPaths.JournalDirectory;
+                if (Directory.Exists(journalDir))
+                {
+                    var files = Directory.GetFiles(journalDir, "executions-*.jsonl");
+                    int skippedLines = 0;
+                    foreach (var file in files)
+                    {
+                        var lines = await Task.Run(() => File.ReadAllLines(file));
+                        foreach (var line in lines)
+                        {
+                            if (string.IsNullOrWhiteSpace(line)) continue;
+                            try
+                            {
+                                var exe = JsonSerializer.Deserialize<TradeExecution>(line);
+                                if (exe is not null)
+                                {
+                                    if (string.IsNullOrEmpty(exe.SignalId) && !string.IsNullOrEmpty(exe.OrderType) && exe.OrderType.StartsWith("QTB_NT8_COPY|", StringComparison.OrdinalIgnoreCase))
+                                    {
+                                        exe.SignalId = exe.OrderType.Substring("QTB_NT8_COPY|".Length);
+                                    }
+                                    _allTrades.Add(exe);
+                                }
+                            }
+                            catch (Exception ex)
+                            {
+                                skippedLines++;
+                                if (skippedLines <= 3)
+                                    AppLog.Write($"Journal skipped invalid execution line in {file}: {ex.Message}");
+                            }
+                        }
+                    }
+                    if (skippedLines > 3)
+                        AppLog.Write($"Journal skipped {skippedLines} invalid execution line(s).");
+                }
+                var latenciesList = new List<OrderLatencyRecord>();
+                if (Directory.Exists(journalDir))
+                {
+                    var latencyFiles = Directory.GetFiles(journalDir, "latency-*.jsonl");
+                    foreach (var file in latencyFiles)
+                    {
+                        try
+                        {
+                            var lines = await Task.Run(() => File.ReadAllLines(file));
+                            foreach (var line in lines)
+                            {
+                                if (string.IsNullOrWhiteSpace(line)) continue;
+                                try
+                                {
+                                    var lat = JsonSerializer.Deserialize<OrderLatencyRecord>(line);
+                                    if (lat is not null)
+                                    {
+                                        latenciesList.Add(lat);
+                                    }
+                                }
+                                catch { }
+                            }
+                        }
+                        catch { }
+                    }
+                }
+                _allLatencies = latenciesList;
+
+                _allTrades = BuildCleanExecutionList(_allTrades);
+
+
+                UpdateFilterOptions();
+                ApplyFilters();
+                
+            }
+            finally
+            {
+                IsLoading = false;
+            }
+        }
+
+        private void UpdateFilterOptions()
+        {
+            var accounts = System.Linq.Enumerable.ToList(System.Linq.Enumerable.OrderBy(System.Linq.Enumerable.Distinct(
+                System.Linq.Enumerable.Where(System.Linq.Enumerable.Concat(
+                    System.Linq.Enumerable.Select(_allTrades, x => x.AccountID), 
+                    System.Linq.Enumerable.Select(_allLatencies, x => x.AccountID)), 
+                x => !string.IsNullOrEmpty(x)), StringComparer.OrdinalIgnoreCase), x => x));
+            AvailableAccounts.Clear();
+            AvailableAccounts.Add("All Accounts");
+            foreach(var acc in accounts) AvailableAccounts.Add(acc);
+            
+            // if selected account is gone, reset to all
+            if (!AvailableAccounts.Contains(SelectedAccount))
+                SelectedAccount = "All Accounts";
+
+            var platforms = System.Linq.Enumerable.ToList(System.Linq.Enumerable.OrderBy(System.Linq.Enumerable.Distinct(
+                System.Linq.Enumerable.Where(System.Linq.Enumerable.Concat(
+                    System.Linq.Enumerable.Select(_allTrades, x => x.Platform), 
+                    System.Linq.Enumerable.Select(_allLatencies, x => x.Platform)), 
+                x => !string.IsNullOrEmpty(x)), StringComparer.OrdinalIgnoreCase), x => x));
+            AvailablePlatforms.Clear();
+            AvailablePlatforms.Add("All Platforms");
+            foreach(var plat in platforms) AvailablePlatforms.Add(plat);
+            
+            if (!AvailablePlatforms.Contains(SelectedPlatform))
+                SelectedPlatform = "All Platforms";
+        }
+
+        private void ApplyFilters()
+        {
+            IEnumerable<TradeExecution> query = _allTrades;
+
+            if (SelectedAccount != "All Accounts")
+                query = query.Where(x => x.AccountID == SelectedAccount);
+
+            if (SelectedPlatform != "All Platforms")
+                query = query.Where(x => x.Platform == SelectedPlatform);
 
             if (SelectedSide != "All")
-            {
                 query = query.Where(x => string.Equals(x.Side, SelectedSide, StringComparison.OrdinalIgnoreCase));
-            }
 
             if (SelectedDateRange != "All Time")
             {
-                DateTime todayNy = GetNyTime(DateTime.UtcNow.Ticks).Date;
-
+                var todayNy = GetNyTime(DateTime.UtcNow.Ticks).Date;
                 query = query.Where(x =>
                 {
-                    DateTime tradeDateNy = GetNyTime(x.TimestampUtcTicks).Date;
-
+                    var dateNy = GetNyTime(x.TimestampUtcTicks).Date;
                     return SelectedDateRange switch
                     {
-                        "Today" => tradeDateNy == todayNy,
-                        "Yesterday" => tradeDateNy == todayNy.AddDays(-1),
-                        "This Week" => tradeDateNy >= todayNy.AddDays(-(int)todayNy.DayOfWeek),
-                        "This Month" => tradeDateNy.Year == todayNy.Year && tradeDateNy.Month == todayNy.Month,
+                        "Today" => dateNy == todayNy,
+                        "Yesterday" => dateNy == todayNy.AddDays(-1),
+                        "This Week" => dateNy >= todayNy.AddDays(-(int)todayNy.DayOfWeek),
+                        "This Month" => dateNy.Year == todayNy.Year && dateNy.Month == todayNy.Month,
                         _ => true
                     };
                 });
             }
 
-            return query.ToList();
-        }
+            var filteredList = System.Linq.Enumerable.ToList(System.Linq.Enumerable.OrderByDescending(query, x => x.TimestampUtcTicks));
+            Trades.Clear();
+            foreach (var exe in filteredList) Trades.Add(exe);
 
-        private static bool ShouldIncludeLatencyGroup(IEnumerable<OrderLatencyRecord> group, string selectedAccount, string selectedPlatform)
-        {
-            IReadOnlyCollection<OrderLatencyRecord> scopedRecords = group as IReadOnlyCollection<OrderLatencyRecord> ?? group.ToList();
+            AppLog.Write($"ApplyFilters: SelectedAccount={SelectedAccount}, SelectedPlatform={SelectedPlatform}, SelectedSide={SelectedSide}, SelectedDateRange={SelectedDateRange}, resultList={filteredList.Count}");
 
-            if (!string.IsNullOrWhiteSpace(selectedAccount) && !scopedRecords.Any(x => string.Equals(x.AccountID, selectedAccount, StringComparison.OrdinalIgnoreCase)))
+            CalculateStats(filteredList);
+            BuildCharts(System.Linq.Enumerable.ToList(System.Linq.Enumerable.Where(filteredList, IsCloseExecution)));
+            BuildCalendar(filteredList);
+
+            var filteredLatencies = System.Linq.Enumerable.AsEnumerable(_allLatencies);
+            if (SelectedDateRange != "All Time")
             {
-                return false;
-            }
-
-            if (!string.IsNullOrWhiteSpace(selectedPlatform) && !scopedRecords.Any(x => string.Equals(x.Platform, selectedPlatform, StringComparison.OrdinalIgnoreCase)))
-            {
-                return false;
-            }
-
-            return true;
-        }
-
-        private static bool ShouldIgnoreExecutionsForOrder(
-            IEnumerable<OrderLatencyRecord> records,
-            string finalState,
-            IReadOnlyCollection<TradeExecution> executions)
-        {
-            if (executions.Count == 0)
-            {
-                return false;
-            }
-
-            bool hasFilledLifecycle = records.Any(x => IsFilledState(x.State));
-            if (hasFilledLifecycle)
-            {
-                return false;
-            }
-
-            bool hasNonCloseExecutions = executions.Any(x => !IsCloseExecution(x));
-            if (hasNonCloseExecutions)
-            {
-                return false;
-            }
-
-            return IsCancelledOrRejected(finalState);
-        }
-
-        private static bool IsCloseExecution(TradeExecution execution)
-        {
-            if (execution == null)
-            {
-                return false;
-            }
-
-            string executionId = execution.ExecutionId ?? string.Empty;
-            string orderType = execution.OrderType ?? string.Empty;
-
-            return executionId.EndsWith("_close", StringComparison.OrdinalIgnoreCase)
-                   || orderType.Equals("Close", StringComparison.OrdinalIgnoreCase)
-                   || orderType.Equals("Exit", StringComparison.OrdinalIgnoreCase)
-                   || Math.Abs(execution.RealizedPnl) > 0.0000001;
-        }
-
-        private static bool IsCancelledOrRejected(string state)
-        {
-            return state.Equals("Cancelled", StringComparison.OrdinalIgnoreCase)
-                   || state.Equals("Canceled", StringComparison.OrdinalIgnoreCase)
-                   || state.Equals("Rejected", StringComparison.OrdinalIgnoreCase);
-        }
-
-        private static bool IsFilledState(string state)
-        {
-            return state.Equals("Filled", StringComparison.OrdinalIgnoreCase)
-                   || state.Equals("PartFilled", StringComparison.OrdinalIgnoreCase)
-                   || state.Equals("PartiallyFilled", StringComparison.OrdinalIgnoreCase);
-        }
-
-        private static string BestDisplayState(IReadOnlyCollection<OrderLatencyRecord> records, string fallback)
-        {
-            if (records.Any(x => x.State.Equals("Filled", StringComparison.OrdinalIgnoreCase))) return "Filled";
-            if (records.Any(x => x.State.Equals("PartFilled", StringComparison.OrdinalIgnoreCase)
-                                 || x.State.Equals("PartiallyFilled", StringComparison.OrdinalIgnoreCase))) return "PartFilled";
-            if (records.Any(x => x.State.Equals("Rejected", StringComparison.OrdinalIgnoreCase))) return "Rejected";
-            if (records.Any(x => x.State.Equals("Cancelled", StringComparison.OrdinalIgnoreCase)
-                                 || x.State.Equals("Canceled", StringComparison.OrdinalIgnoreCase))) return "Cancelled";
-            if (records.Any(x => x.State.Equals("Working", StringComparison.OrdinalIgnoreCase)
-                                 || x.State.Equals("Opened", StringComparison.OrdinalIgnoreCase))) return "Working";
-            if (records.Any(x => x.State.Equals("Accepted", StringComparison.OrdinalIgnoreCase))) return "Accepted";
-            return fallback;
-        }
-
-        private static List<TradeExecution> BuildCleanExecutionList(IEnumerable<TradeExecution> executions)
-        {
-            List<TradeExecution> clean = new();
-            Dictionary<string, TradeExecution> lastQuantowerEntryByKey = new(StringComparer.OrdinalIgnoreCase);
-            long duplicateWindowTicks = TimeSpan.FromMinutes(2).Ticks;
-
-            foreach (TradeExecution execution in executions.Where(IsUsableExecution).OrderBy(x => x.TimestampUtcTicks))
-            {
-                if (!IsEntryExecution(execution) && string.Equals(execution.Platform, "Quantower", StringComparison.OrdinalIgnoreCase))
+                var todayNy = GetNyTime(DateTime.UtcNow.Ticks).Date;
+                filteredLatencies = System.Linq.Enumerable.Where(filteredLatencies, x =>
                 {
-                    string lifecyclePrefix = string.Join("|", execution.Platform, execution.AccountID, execution.Instrument) + "|";
-                    foreach (string key in lastQuantowerEntryByKey.Keys.Where(x => x.StartsWith(lifecyclePrefix, StringComparison.OrdinalIgnoreCase)).ToList())
+                    var dateNy = GetNyTime(x.TimestampUtcTicks).Date;
+                    return SelectedDateRange switch
                     {
-                        lastQuantowerEntryByKey.Remove(key);
+                        "Today" => dateNy == todayNy,
+                        "Yesterday" => dateNy == todayNy.AddDays(-1),
+                        "This Week" => dateNy >= todayNy.AddDays(-(int)todayNy.DayOfWeek),
+                        "This Month" => dateNy.Year == todayNy.Year && dateNy.Month == todayNy.Month,
+                        _ => true
+                    };
+                });
+            }
+            
+            BuildLatencyHierarchy(System.Linq.Enumerable.ToList(filteredLatencies),
+                SelectedAccount == "All Accounts" ? null : SelectedAccount,
+                SelectedPlatform == "All Platforms" ? null : SelectedPlatform);
+        }
+
+        private void BuildCalendar(System.Collections.Generic.List<TradeExecution> allTrades)
+        {
+            var allCloses = allTrades.Where(IsCloseExecution).ToList();
+            AppLog.Write($"BuildCalendar: allTrades={allTrades.Count}, closedExecutions={allCloses.Count}, month={_currentCalendarMonth:yyyy-MM}");
+            var todayNy = GetNyTime(DateTime.UtcNow.Ticks).Date;
+
+            var currentMonthStart = new DateTime(_currentCalendarMonth.Year, _currentCalendarMonth.Month, 1);
+            var startOffset = (int)currentMonthStart.DayOfWeek - 1;
+            if (startOffset < 0) startOffset = 6;
+            var firstDisplayDate = currentMonthStart.AddDays(-startOffset);
+
+            var dailyPldict = allCloses
+                .GroupBy(x => GetNyTime(x.TimestampUtcTicks).Date)
+                .ToDictionary(g => g.Key, g => g.ToList());
+
+            var calendarWeeks = new List<CalendarWeekModel>();
+            for (int w = 0; w < 6; w++)
+            {
+                var week = new CalendarWeekModel();
+
+                for (int d = 0; d < 7; d++)
+                {
+                    var date = firstDisplayDate.AddDays((w * 7) + d);
+
+                    double netPnl = 0;
+                    int tradesCount = 0;
+
+                    if (dailyPldict.TryGetValue(date, out var dayTrades))
+                    {
+                        netPnl = dayTrades.Sum(x => x.RealizedPnl - x.Commission);
+                        tradesCount = CountClosedTradeGroups(dayTrades);
                     }
+
+                    week.Days.Add(new CalendarDayModel
+                    {
+                        Date = date,
+                        NetPnl = netPnl,
+                        TradesCount = tradesCount,
+                        IsCurrentMonth = date.Month == _currentCalendarMonth.Month,
+                        IsToday = date == todayNy
+                    });
                 }
 
-                if (!IsDuplicateQuantowerEntrySnapshot(execution, lastQuantowerEntryByKey, duplicateWindowTicks))
-                {
-                    clean.Add(execution);
-                }
+                calendarWeeks.Add(week);
             }
 
-            return clean.OrderByDescending(x => x.TimestampUtcTicks).ToList();
+            CalendarWeeks = new System.Collections.ObjectModel.ObservableCollection<CalendarWeekModel>(calendarWeeks);
+
+            var totalMonthPnl = calendarWeeks.SelectMany(w => w.Days).Where(d => d.IsCurrentMonth).Sum(d => d.NetPnl);
+            var sum = FormatFormatPnl(totalMonthPnl);
+            CurrentMonthName = $"{_currentCalendarMonth:MMMM yyyy} ({sum})";
         }
 
-        private static bool IsDuplicateQuantowerEntrySnapshot(
-            TradeExecution execution,
-            Dictionary<string, TradeExecution> lastByKey,
-            long duplicateWindowTicks)
+        private static int CountClosedTradeGroups(System.Collections.Generic.IEnumerable<TradeExecution> executions)
         {
-            if (!IsEntryExecution(execution)
-                || !string.Equals(execution.Platform, "Quantower", StringComparison.OrdinalIgnoreCase)
-                || !string.IsNullOrWhiteSpace(execution.SignalId))
-            {
-                return false;
-            }
-
-            string key = string.Join("|",
-                execution.Platform,
-                execution.AccountID,
-                execution.Instrument,
-                NormalizeEntrySide(execution.Side),
-                execution.Quantity.ToString("0.########"),
-                execution.Price.ToString("0.########"));
-
-            if (lastByKey.TryGetValue(key, out TradeExecution previous)
-                && execution.TimestampUtcTicks - previous.TimestampUtcTicks <= duplicateWindowTicks)
-            {
-                lastByKey[key] = execution; // update to latest timestamp for next check in this pass
-                return true;
-            }
-            lastByKey[key] = execution;
-            return false;
+            return System.Linq.Enumerable.Count(System.Linq.Enumerable.GroupBy(System.Linq.Enumerable.Where(executions, IsCloseExecution), (Func<TradeExecution, string>)GetClosedTradeGroupKey));
         }
 
-        private static bool IsEntryExecution(TradeExecution execution)
+        private static string GetClosedTradeGroupKey(TradeExecution execution)
         {
-            if (execution == null)
+            var entryTicks = execution.EntryTimestampUtcTicks > 0 ? execution.EntryTimestampUtcTicks : execution.TimestampUtcTicks;
+            return string.Join("|", new[]
             {
-                return false;
-            }
-
-            string executionId = execution.ExecutionId ?? string.Empty;
-            string orderType = execution.OrderType ?? string.Empty;
-
-            return executionId.EndsWith("_entry", StringComparison.OrdinalIgnoreCase)
-                   || string.Equals(orderType, "Entry", StringComparison.OrdinalIgnoreCase);
+                execution.Platform ?? string.Empty,
+                execution.AccountID ?? string.Empty,
+                execution.Instrument ?? string.Empty,
+                entryTicks.ToString(System.Globalization.CultureInfo.InvariantCulture)
+            });
         }
 
-        private static bool IsUsableExecution(TradeExecution execution)
+        private string FormatFormatPnl(double val)
         {
-            return execution != null && execution.TimestampUtcTicks > 0;
+            return val > 0 ? "+" + Converters.Formatters.FormatCurrency(val) : Converters.Formatters.FormatCurrency(val);
         }
 
-        private static string NormalizeEntrySide(string side)
+        private void BuildLatencyHierarchy(System.Collections.Generic.List<OrderLatencyRecord> latencies, string? selectedAccount = null, string? selectedPlatform = null)
         {
-            if (string.Equals(side, "Buy", StringComparison.OrdinalIgnoreCase)
-                || string.Equals(side, "Long", StringComparison.OrdinalIgnoreCase))
-            {
-                return "Buy";
-            }
-
-            if (string.Equals(side, "Sell", StringComparison.OrdinalIgnoreCase)
-                || string.Equals(side, "Short", StringComparison.OrdinalIgnoreCase))
-            {
-                return "Sell";
-            }
-
-            return side ?? string.Empty;
-        }
-
-        private static string GetTradeDirection(TradeExecution execution)
-        {
-            string normalizedSide = NormalizeEntrySide(execution.Side);
-            if (IsEntryExecution(execution))
-            {
-                return normalizedSide switch
-                {
-                    var s when s.Equals("Buy", StringComparison.OrdinalIgnoreCase) => "Long",
-                    var s when s.Equals("Sell", StringComparison.OrdinalIgnoreCase) => "Short",
-                    _ => "Unknown"
-                };
-            }
-
-            return normalizedSide switch
-            {
-                var s when s.Equals("Buy", StringComparison.OrdinalIgnoreCase) => "Short",
-                var s when s.Equals("Sell", StringComparison.OrdinalIgnoreCase) => "Long",
-                _ => "Unknown"
-            };
-        }
-
-        private static bool IsLeaderExecutionInJournal(TradeExecution x, string leaderNt8, string leaderQt, string selectedAccount)
-        {
-            if (selectedAccount != "All Accounts")
-            {
-                return string.Equals(x.AccountID, selectedAccount, StringComparison.OrdinalIgnoreCase);
-            }
-
-            return string.Equals(x.AccountID, leaderNt8, StringComparison.OrdinalIgnoreCase)
-                   || string.Equals(x.AccountID, leaderQt, StringComparison.OrdinalIgnoreCase);
+            LatencyRecords = LatencyTimelineBuilder.Build(latencies, BuildLatencyExecutionScope(), selectedAccount, selectedPlatform, GetNyTime);
         }
     }
 }
