@@ -189,7 +189,7 @@ public partial class JournalViewModel : ObservableObject
         if (trimmed.Contains(" "))
             return trimmed.Split(' ')[0];
 
-        var match = System.Text.RegularExpressions.Regex.Match(trimmed, @"^(?:/)?([A-Z0-9]+?)[FGHJKMNQUVXZ]\d{1,4}");
+        var match = Regex.Match(trimmed, @"^(?:/)?([A-Z0-9]+?)[FGHJKMNQUVXZ]\d{1,4}");
         return match.Success ? match.Groups[1].Value : trimmed;
     }
 

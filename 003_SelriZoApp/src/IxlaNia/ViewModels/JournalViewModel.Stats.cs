@@ -49,9 +49,9 @@ namespace IxlaNia.ViewModels
             ProfitFactor = grossLoss > 0 ? (grossProfit / grossLoss).ToString("0.00") : (grossProfit > 0 ? "Infinite" : "0.00");
 
             // 1. Commission
-            double totalBuyCommission = leaderTrades.Sum(x => x.Commission);
-            double totalSellCommission = closedTrades.Sum(x => x.Commission);
-            TotalCommission = Formatters.FormatCurrency(totalBuyCommission) + " | " + Formatters.FormatCurrency(totalSellCommission);
+            double leaderCommission = leaderTrades.Sum(x => x.Commission);
+            double allCommission = closedTrades.Sum(x => x.Commission);
+            TotalCommission = Formatters.FormatCurrency(leaderCommission) + " | " + Formatters.FormatCurrency(allCommission);
 
             // 2. Largest Trade
             double maxProfit = closedTrades.Any() ? closedTrades.Max(x => x.RealizedPnl - x.Commission) : 0;

@@ -217,14 +217,14 @@ namespace IxlaNia.ViewModels
         private void PreviousMonth()
         {
             _currentCalendarMonth = _currentCalendarMonth.AddMonths(-1);
-            BuildCalendar(System.Linq.Enumerable.ToList(Trades));
+            BuildCalendar(Trades.ToList());
         }
 
         [RelayCommand]
         private void NextMonth()
         {
             _currentCalendarMonth = _currentCalendarMonth.AddMonths(1);
-            BuildCalendar(System.Linq.Enumerable.ToList(Trades));
+            BuildCalendar(Trades.ToList());
         }
 
         public async Task LoadDataAsync()
@@ -310,11 +310,12 @@ namespace IxlaNia.ViewModels
 
         private void UpdateFilterOptions()
         {
-            var accounts = System.Linq.Enumerable.ToList(System.Linq.Enumerable.OrderBy(System.Linq.Enumerable.Distinct(
-                System.Linq.Enumerable.Where(System.Linq.Enumerable.Concat(
-                    System.Linq.Enumerable.Select(_allTrades, x => x.AccountID), 
-                    System.Linq.Enumerable.Select(_allLatencies, x => x.AccountID)), 
-                x => !string.IsNullOrEmpty(x)), StringComparer.OrdinalIgnoreCase), x => x));
+            var accounts = _allTrades.Select(x => x.AccountID)
+                .Concat(_allLatencies.Select(x => x.AccountID))
+                .Where(x => !string.IsNullOrEmpty(x))
+                .Distinct(StringComparer.OrdinalIgnoreCase)
+                .OrderBy(x => x)
+                .ToList();
             AvailableAccounts.Clear();
             AvailableAccounts.Add("All Accounts");
             foreach(var acc in accounts) AvailableAccounts.Add(acc);
@@ -323,11 +324,12 @@ namespace IxlaNia.ViewModels
             if (!AvailableAccounts.Contains(SelectedAccount))
                 SelectedAccount = "All Accounts";
 
-            var platforms = System.Linq.Enumerable.ToList(System.Linq.Enumerable.OrderBy(System.Linq.Enumerable.Distinct(
-                System.Linq.Enumerable.Where(System.Linq.Enumerable.Concat(
-                    System.Linq.Enumerable.Select(_allTrades, x => x.Platform), 
-                    System.Linq.Enumerable.Select(_allLatencies, x => x.Platform)), 
-                x => !string.IsNullOrEmpty(x)), StringComparer.OrdinalIgnoreCase), x => x));
+            var platforms = _allTrades.Select(x => x.Platform)
+                .Concat(_allLatencies.Select(x => x.Platform))
+                .Where(x => !string.IsNullOrEmpty(x))
+                .Distinct(StringComparer.OrdinalIgnoreCase)
+                .OrderBy(x => x)
+                .ToList();
             AvailablePlatforms.Clear();
             AvailablePlatforms.Add("All Platforms");
             foreach(var plat in platforms) AvailablePlatforms.Add(plat);
@@ -366,21 +368,21 @@ namespace IxlaNia.ViewModels
                 });
             }
 
-            var filteredList = System.Linq.Enumerable.ToList(System.Linq.Enumerable.OrderByDescending(query, x => x.TimestampUtcTicks));
+            var filteredList = query.OrderByDescending(x => x.TimestampUtcTicks).ToList();
             Trades.Clear();
             foreach (var exe in filteredList) Trades.Add(exe);
 
             AppLog.Write($"ApplyFilters: SelectedAccount={SelectedAccount}, SelectedPlatform={SelectedPlatform}, SelectedSide={SelectedSide}, SelectedDateRange={SelectedDateRange}, resultList={filteredList.Count}");
 
             CalculateStats(filteredList);
-            BuildCharts(System.Linq.Enumerable.ToList(System.Linq.Enumerable.Where(filteredList, IsCloseExecution)));
+            BuildCharts(filteredList.Where(IsCloseExecution).ToList());
             BuildCalendar(filteredList);
 
-            var filteredLatencies = System.Linq.Enumerable.AsEnumerable(_allLatencies);
+            var filteredLatencies = _allLatencies.AsEnumerable();
             if (SelectedDateRange != "All Time")
             {
                 var todayNy = GetNyTime(DateTime.UtcNow.Ticks).Date;
-                filteredLatencies = System.Linq.Enumerable.Where(filteredLatencies, x =>
+                filteredLatencies = filteredLatencies.Where(x =>
                 {
                     var dateNy = GetNyTime(x.TimestampUtcTicks).Date;
                     return SelectedDateRange switch
@@ -394,12 +396,12 @@ namespace IxlaNia.ViewModels
                 });
             }
             
-            BuildLatencyHierarchy(System.Linq.Enumerable.ToList(filteredLatencies),
+            BuildLatencyHierarchy(filteredLatencies.ToList(),
                 SelectedAccount == "All Accounts" ? null : SelectedAccount,
                 SelectedPlatform == "All Platforms" ? null : SelectedPlatform);
         }
 
-        private void BuildCalendar(System.Collections.Generic.List<TradeExecution> allTrades)
+        private void BuildCalendar(List<TradeExecution> allTrades)
         {
             var allCloses = allTrades.Where(IsCloseExecution).ToList();
             AppLog.Write($"BuildCalendar: allTrades={allTrades.Count}, closedExecutions={allCloses.Count}, month={_currentCalendarMonth:yyyy-MM}");
@@ -410,7 +412,7 @@ namespace IxlaNia.ViewModels
             if (startOffset < 0) startOffset = 6;
             var firstDisplayDate = currentMonthStart.AddDays(-startOffset);
 
-            var dailyPldict = allCloses
+            var closesByDate = allCloses
                 .GroupBy(x => GetNyTime(x.TimestampUtcTicks).Date)
                 .ToDictionary(g => g.Key, g => g.ToList());
 
@@ -426,7 +428,7 @@ namespace IxlaNia.ViewModels
                     double netPnl = 0;
                     int tradesCount = 0;
 
-                    if (dailyPldict.TryGetValue(date, out var dayTrades))
+                    if (closesByDate.TryGetValue(date, out var dayTrades))
                     {
                         netPnl = dayTrades.Sum(x => x.RealizedPnl - x.Commission);
                         tradesCount = CountClosedTradeGroups(dayTrades);
@@ -445,16 +447,15 @@ namespace IxlaNia.ViewModels
                 calendarWeeks.Add(week);
             }
 
-            CalendarWeeks = new System.Collections.ObjectModel.ObservableCollection<CalendarWeekModel>(calendarWeeks);
+            CalendarWeeks = new ObservableCollection<CalendarWeekModel>(calendarWeeks);
 
             var totalMonthPnl = calendarWeeks.SelectMany(w => w.Days).Where(d => d.IsCurrentMonth).Sum(d => d.NetPnl);
-            var sum = FormatFormatPnl(totalMonthPnl);
-            CurrentMonthName = $"{_currentCalendarMonth:MMMM yyyy} ({sum})";
+            CurrentMonthName = $"{_currentCalendarMonth:MMMM yyyy} ({FormatSignedPnl(totalMonthPnl)})";
         }
 
-        private static int CountClosedTradeGroups(System.Collections.Generic.IEnumerable<TradeExecution> executions)
+        private static int CountClosedTradeGroups(IEnumerable<TradeExecution> executions)
         {
-            return System.Linq.Enumerable.Count(System.Linq.Enumerable.GroupBy(System.Linq.Enumerable.Where(executions, IsCloseExecution), (Func<TradeExecution, string>)GetClosedTradeGroupKey));
+            return executions.Where(IsCloseExecution).GroupBy(GetClosedTradeGroupKey).Count();
         }
 
         private static string GetClosedTradeGroupKey(TradeExecution execution)
@@ -469,12 +470,12 @@ namespace IxlaNia.ViewModels
             });
         }
 
-        private string FormatFormatPnl(double val)
+        private string FormatSignedPnl(double val)
         {
             return val > 0 ? "+" + Converters.Formatters.FormatCurrency(val) : Converters.Formatters.FormatCurrency(val);
         }
 
-        private void BuildLatencyHierarchy(System.Collections.Generic.List<OrderLatencyRecord> latencies, string? selectedAccount = null, string? selectedPlatform = null)
+        private void BuildLatencyHierarchy(List<OrderLatencyRecord> latencies, string? selectedAccount = null, string? selectedPlatform = null)
         {
             LatencyRecords = LatencyTimelineBuilder.Build(latencies, BuildLatencyExecutionScope(), selectedAccount, selectedPlatform, GetNyTime);
         }
