@@ -206,7 +206,7 @@ You acknowledge that the software requires a valid, active license. If the licen
                         NavigateOnce(typeof(SettingsPage));
                         break;
                     case "Logs":
-                        NavigateOnce(typeof(AboutPage));
+                        NavigateOnce(typeof(LogsPage));
                         break;
                     case "Help":
                         NavigateOnce(typeof(HelpPage));
