@@ -102,7 +102,7 @@ namespace IxlaNia.ViewModels
                     var durationMinutes = TimeSpan.FromTicks(trade.TimestampUtcTicks - trade.EntryTimestampUtcTicks).TotalMinutes;
                     if (durationMinutes > 0)
                     {
-                        // NT8 Fix
+                        // NT8 durations within an hour of 6 hours carry a timezone offset; take 360 minutes off.
                         if (trade.Platform == "NT8" && durationMinutes > 300 && durationMinutes < 420)
                         {
                             durationMinutes = Math.Max(0.1, durationMinutes - 360);

@@ -61,7 +61,7 @@ public sealed class SupportBundleService
             licenseKey = license.Email,
             plan = license.Plan,
             machineId = SelriZoLicense.GetMachineHash(),
-            version = "1.61",
+            version = SelriZoInfo.Version,
             filename = Path.GetFileName(bundlePath),
             zipBase64 = zipBase64
         };
@@ -213,7 +213,7 @@ public sealed class SupportBundleService
                 redaction.LicenseKey,
                 redaction.UserProfilePath))
             .Append("MachineHash=").AppendLine(SelriZoLicense.GetMachineHash())
-            .Append("AppVersion=").AppendLine("1.61")
+            .Append("AppVersion=").AppendLine(SelriZoInfo.Version)
             .Append("Redacted=license key, Windows user profile path; agreement.json excluded")
             .AppendLine()
             .ToString();

@@ -60,7 +60,7 @@ public sealed class UpdateService
                 return;
             }
 
-            var current = "1.61";
+            var current = SelriZoInfo.Version;
             var latest = serverInfo.LatestVersion;
 
             if (!SelriZoVersion.TryCompare(latest, current, out int cmp))
