@@ -335,11 +335,11 @@ public partial class SettingsViewModel : ObservableObject, IDisposable
         var currentLeader = LeaderAccount;
 
         // The leader account list comes only from the platform the leader actually runs on.
-        var leaderAccounts = (LeaderPlatformIndex == 1
+        var accounts = (LeaderPlatformIndex == 1
                 ? _statusService?.QuantowerStatus.Accounts
                 : _statusService?.Nt8Status.Accounts)
             ?? Enumerable.Empty<AccountRow>();
-        var leaderSnapshot = leaderAccounts
+        var leaderSnapshot = accounts
             .Select(account => account.AccountID)
             .Where(accountId => !string.IsNullOrWhiteSpace(accountId))
             .Distinct(StringComparer.OrdinalIgnoreCase)
@@ -361,8 +361,8 @@ public partial class SettingsViewModel : ObservableObject, IDisposable
             }
         }
 
-        leaderAccounts = _statusService?.Nt8Status.Accounts ?? Enumerable.Empty<AccountRow>();
-        var nt8Snapshot = leaderAccounts
+        accounts = _statusService?.Nt8Status.Accounts ?? Enumerable.Empty<AccountRow>();
+        var nt8Snapshot = accounts
             .Select(account => account.AccountID)
             .Where(accountId => !string.IsNullOrWhiteSpace(accountId))
             .Distinct(StringComparer.OrdinalIgnoreCase)
@@ -379,8 +379,8 @@ public partial class SettingsViewModel : ObservableObject, IDisposable
             }
         }
 
-        leaderAccounts = _statusService?.QuantowerStatus.Accounts ?? Enumerable.Empty<AccountRow>();
-        var quantowerSnapshot = leaderAccounts
+        accounts = _statusService?.QuantowerStatus.Accounts ?? Enumerable.Empty<AccountRow>();
+        var quantowerSnapshot = accounts
             .Select(account => account.AccountID)
             .Where(accountId => !string.IsNullOrWhiteSpace(accountId))
             .Distinct(StringComparer.OrdinalIgnoreCase)
