@@ -22,7 +22,7 @@ public sealed partial class JournalPage : Page
         base.OnNavigatedTo(e);
         if (ViewModel.Trades.Count == 0)
         {
-            // Загружаем данные при первом переходе.
+            // Load the data on the first visit.
             try
             {
                 await ViewModel.LoadDataAsync();

@@ -101,7 +101,7 @@ public sealed class CommandService
             return $"all-emergency|{action}";
         }
 
-        if ((action == ControlCommandAction.FlattenAccount || action == ControlCommandAction.CancelAccountOrders))
+        if (action == ControlCommandAction.FlattenAccount || action == ControlCommandAction.CancelAccountOrders)
         {
             return $"account-emergency|{action}|{platform}|{accountId ?? string.Empty}";
         }
