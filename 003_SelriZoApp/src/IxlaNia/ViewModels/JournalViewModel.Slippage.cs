@@ -96,12 +96,12 @@ public partial class JournalViewModel : ObservableObject
             if (leaderCluster == null)
                 continue;
 
-            double followerQty = cluster.Sum(x => (double)x.Quantity);
+            double followerQty = cluster.Sum(x => x.Quantity);
             if (followerQty == 0)
                 continue;
 
             double followerPrice = cluster.Sum(x => x.Price * x.Quantity) / followerQty;
-            double leaderQty = leaderCluster.Sum(x => (double)x.Quantity);
+            double leaderQty = leaderCluster.Sum(x => x.Quantity);
             if (leaderQty == 0)
                 continue;
 

@@ -1,3 +1,4 @@
+using System.Collections.ObjectModel;
 using CommunityToolkit.Mvvm.ComponentModel;
 using IxlaNia.Converters;
 
@@ -38,13 +39,13 @@ public partial class JournalViewModel : ObservableObject
     private string totalCommission = "$0.00";
     
     [ObservableProperty]
-    private System.Collections.ObjectModel.ObservableCollection<AccountSummary> accountBreakdown = new();
+    private ObservableCollection<AccountSummary> accountBreakdown = new();
     
     [ObservableProperty]
-    private System.Collections.ObjectModel.ObservableCollection<SymbolSummary> symbolBreakdown = new();
+    private ObservableCollection<SymbolSummary> symbolBreakdown = new();
 
     [ObservableProperty]
-    private System.Collections.ObjectModel.ObservableCollection<SlippageRecord> slippageRecords = new();
+    private ObservableCollection<SlippageRecord> slippageRecords = new();
 
     [ObservableProperty]
     private string averageSlippageFormatted = "0.0 pts";
@@ -78,7 +79,7 @@ public partial class JournalViewModel : ObservableObject
 
     /// <summary>The execution sides the side filter compares with.</summary>
     [ObservableProperty]
-    private System.Collections.ObjectModel.ObservableCollection<string> availableSides = new() { "All", "Buy", "Sell" };
+    private ObservableCollection<string> availableSides = new() { "All", "Buy", "Sell" };
 
     public string SelectedSide
     {
