@@ -206,7 +206,7 @@ You acknowledge that the software requires a valid, active license. If the licen
                         NavigateOnce(typeof(SettingsPage));
                         break;
                     case "Logs":
-                        NavigateOnce(typeof(LogsPage));
+                        NavigateOnce(typeof(AboutPage));
                         break;
                     case "Help":
                         NavigateOnce(typeof(HelpPage));

@@ -22,7 +22,7 @@ public sealed partial class JournalPage : Page
         base.OnNavigatedTo(e);
         if (ViewModel.Trades.Count == 0)
         {
-            // Load the data on the first visit.
+            // Загружаем данные при первом переходе.
             try
             {
                 await ViewModel.LoadDataAsync();

@@ -3,11 +3,11 @@ using SelriZo.App.ViewModels;
 
 namespace IxlaNia.Pages
 {
-    public sealed partial class LogsPage : Page
+    public sealed partial class AboutPage : Page
     {
         public LogsViewModel ViewModel { get; } = new LogsViewModel();
 
-        public LogsPage()
+        public AboutPage()
         {
             InitializeComponent();
         }
