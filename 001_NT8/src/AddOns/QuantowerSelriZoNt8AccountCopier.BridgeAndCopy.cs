@@ -89,6 +89,8 @@ namespace NinjaTrader.NinjaScript.AddOns
 
         private void BridgePipeLoop(System.Threading.CancellationToken token, string pipeName, ConcurrentQueue<SelriZo.Shared.TradeMessage> queue)
         {
+            // A message whose write failed: it is sent first once the pipe is connected again.
+            SelriZo.Shared.TradeMessage unsent = null;
             while (!token.IsCancellationRequested)
             {
                 try
@@ -101,8 +103,9 @@ namespace NinjaTrader.NinjaScript.AddOns
                         {
                             while (!token.IsCancellationRequested && client.IsConnected)
                             {
-                                SelriZo.Shared.TradeMessage message;
-                                if (queue.TryDequeue(out message))
+                                SelriZo.Shared.TradeMessage message = unsent;
+                                unsent = null;
+                                if (message != null || queue.TryDequeue(out message))
                                 {
                                     double ageMs;
                                     if (IsBridgeMessageStale(message, MaxBridgeMessageAgeMs, out ageMs))
@@ -112,7 +115,9 @@ namespace NinjaTrader.NinjaScript.AddOns
                                         continue;
                                     }
                                     string line = SelriZo.Shared.TradeMessageJson.Serialize(message);
+                                    unsent = message;
                                     writer.WriteLine(line);
+                                    unsent = null;
                                 }
                                 else
                                 {
