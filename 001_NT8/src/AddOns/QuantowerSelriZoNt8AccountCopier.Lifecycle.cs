@@ -123,6 +123,8 @@ namespace NinjaTrader.NinjaScript.AddOns
                 ApplyActiveState();
                 StartBridgePipeWorker();
 
+                try { controlTimer?.Dispose(); } catch { }
+                try { accountSubscriptionTimer?.Dispose(); } catch { }
                 controlTimer = new System.Threading.Timer(_ => ControlTick(), null, 100, 1000);
                 accountSubscriptionTimer = new System.Threading.Timer(_ => AttachAccountEvents(), null, 1000, 2000);
                 WriteStatusSnapshot();
