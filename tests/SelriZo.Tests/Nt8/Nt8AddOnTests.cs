@@ -1,5 +1,9 @@
+using System.Collections.Concurrent;
+using System.IO.Pipes;
+using System.Reflection;
 using System.Text.RegularExpressions;
 using NinjaTrader.Cbi;
+using NinjaTrader.NinjaScript.AddOns;
 using SelriZo.Shared;
 using Xunit;
 using CbiAction = NinjaTrader.Cbi.OrderAction;
@@ -32,6 +36,22 @@ public class Nt8AddOnTests
 
         Assert.Contains("| STOP", host.AuditLog);
         Assert.DoesNotContain("LEADER_EXEC", host.AuditLog);
+    }
+
+    [Fact]
+    public void J0_StartAndStop_AStartRetriedAfterAFailureLeavesNoTimerRunningAfterTerminated()
+    {
+        using var host = new Nt8Host(Config(",'StatusOutputPath':'{root}/blocked/nt8-status.json'"));
+        var statusPath = Path.Combine(host.Root, "blocked", "nt8-status.json");
+        Directory.CreateDirectory(statusPath); // a folder stands where the status file goes: Configure's and Active's starts fail
+        host.Start();
+        Assert.Equal(2, Regex.Matches(host.AuditLog, "RUNTIME_START_ERROR").Count);
+
+        host.Stop();
+        Directory.Delete(statusPath);
+        Thread.Sleep(2500);
+
+        Assert.False(File.Exists(statusPath), "a control tick wrote the status file after Terminated");
     }
 
     [Fact]
@@ -112,6 +132,31 @@ public class Nt8AddOnTests
         Assert.Equal(("ES 03-27", "BUY", 2d), (sync.Instrument, sync.Side, sync.PositionSizeSync));
         var cancel = host.QuantowerReceived.First(m => m.Action == SelriZo.Shared.OrderAction.CANCEL);
         Assert.Equal((working.Id.ToString(), "SELL", 2d, 5020d), (cancel.LeaderOrderID, cancel.Side, cancel.Quantity, cancel.LimitPrice));
+    }
+
+    [Fact]
+    public async Task J3_BridgeToQuantower_ResendsTheMessageWhoseWriteFailedWhenQuantowerLeft()
+    {
+        using var host = new Nt8Host(Config());
+        host.Start();
+        var pipeName = "SelriZoBridge" + Guid.NewGuid().ToString("N");
+        var queue = new ConcurrentQueue<TradeMessage>();
+        using var stop = new CancellationTokenSource();
+        var loop = typeof(QuantowerSelriZoNt8AccountCopier).GetMethod("BridgePipeLoop", BindingFlags.Instance | BindingFlags.NonPublic,
+            new[] { typeof(CancellationToken), typeof(string), typeof(ConcurrentQueue<TradeMessage>) })!;
+        var worker = Task.Run(() => loop.Invoke(host.AddOn, new object[] { stop.Token, pipeName, queue }));
+
+        // Quantower connects and leaves; the next message is written to the closed pipe.
+        using (var first = new NamedPipeServerStream(pipeName, PipeDirection.In, 1, PipeTransmissionMode.Byte, PipeOptions.Asynchronous))
+            first.WaitForConnection();
+        using var second = new NamedPipeServerStream(pipeName, PipeDirection.In, 1, PipeTransmissionMode.Byte, PipeOptions.Asynchronous);
+        queue.Enqueue(new TradeMessage { MessageID = "m1", Action = SelriZo.Shared.OrderAction.SUBMIT, LeaderOrderID = "L1", Instrument = "ES 03-27", Side = "BUY", Quantity = 1, TimestampTicks = DateTime.UtcNow.Ticks });
+
+        await second.WaitForConnectionAsync().WaitAsync(TimeSpan.FromSeconds(10));
+        var line = await new StreamReader(second).ReadLineAsync().WaitAsync(TimeSpan.FromSeconds(5));
+        Assert.Equal("m1", TradeMessageJson.Deserialize(line!).MessageID);
+        stop.Cancel();
+        await worker.WaitAsync(TimeSpan.FromSeconds(5));
     }
 
     [Fact]
