@@ -18,6 +18,7 @@ namespace NinjaTrader.Cbi
     public enum MarketPosition { Flat, Long, Short }
     public enum AccountItem { BuyingPower, CashValue, NetLiquidation, ProjectedCashBalance, RealizedProfitLoss, TotalCashBalance, UnrealizedProfitLoss }
     public enum Currency { UsDollar }
+    public enum PerformanceUnit { Currency }
     public enum AccountStatus { Enabled, Deactivated, HidePositions }
     public enum ConnectionStatus { Disconnected, Connected }
 
@@ -123,6 +124,12 @@ namespace NinjaTrader.Cbi
         public int Quantity => Math.Abs(Signed);
         public double AveragePrice { get; internal set; }
         internal int Signed { get; set; }
+
+        /// <summary>Open profit in currency at <paramref name="price"/>, by default the instrument's price.</summary>
+        public double GetUnrealizedProfitLoss(PerformanceUnit unit, double price = double.MinValue)
+        {
+            return ((price == double.MinValue ? Instrument.Price : price) - AveragePrice) * Signed * Instrument.MasterInstrument.PointValue;
+        }
     }
 
     public sealed class Execution
@@ -248,7 +255,7 @@ namespace NinjaTrader.Cbi
             {
                 realized = realizedProfitLoss;
                 foreach (Position position in positions)
-                    unrealized += (position.Instrument.Price - position.AveragePrice) * position.Signed * position.Instrument.MasterInstrument.PointValue;
+                    unrealized += position.GetUnrealizedProfitLoss(PerformanceUnit.Currency);
             }
 
             double cash = startingCash + realized;

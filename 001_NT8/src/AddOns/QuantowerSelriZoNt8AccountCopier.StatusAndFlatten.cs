@@ -401,7 +401,7 @@ namespace NinjaTrader.NinjaScript.AddOns
                     Side = p.MarketPosition.ToString(),
                     Quantity = p.Quantity,
                     AveragePrice = p.AveragePrice,
-                    UnrealizedPnl = GetAccountValue(account, AccountItem.UnrealizedProfitLoss)
+                    UnrealizedPnl = p.GetUnrealizedProfitLoss(PerformanceUnit.Currency)
                 })
                 .ToList();
         }

@@ -288,6 +288,8 @@ public class Nt8AddOnTests
         host.Start();
         Place("Sim101", CbiAction.Buy, 2, "ES 03-27");
         Instrument("ES 03-27").Price = 5010;
+        Place("Sim101", CbiAction.Buy, 1, "CL 03-27");
+        Instrument("CL 03-27").Price = 70.5;
         Place("Sim101", CbiAction.Sell, 1, "ES 03-27", OrderType.Limit, 5020);
 
         host.Until(() => Json(SelriZoPaths.Nt8StatusPath)!.RootElement.GetProperty("Accounts")[0].GetProperty("Orders").GetArrayLength() == 1, "status with the order");
@@ -295,9 +297,11 @@ public class Nt8AddOnTests
         Assert.Equal(("NT8", true, "Sim101"), (status.GetProperty("Runtime").GetString(), status.GetProperty("IsRunning").GetBoolean(), status.GetProperty("LeaderAccount").GetString()));
         var leader = status.GetProperty("Accounts")[0];
         Assert.Equal("Sim101", leader.GetProperty("AccountID").GetString());
-        Assert.Equal((100000d, 101000d), (leader.GetProperty("CashValue").GetDouble(), leader.GetProperty("NetLiquidation").GetDouble()));
+        Assert.Equal((100000d, 101500d), (leader.GetProperty("CashValue").GetDouble(), leader.GetProperty("NetLiquidation").GetDouble()));
         var position = leader.GetProperty("Positions")[0];
         Assert.Equal(("ES 03-27", "Long", 2d, 5000d), (position.GetProperty("Instrument").GetString(), position.GetProperty("Side").GetString(), position.GetProperty("Quantity").GetDouble(), position.GetProperty("AveragePrice").GetDouble()));
+        // Each position shows its own open profit, not the account's.
+        Assert.Equal(new[] { 1000d, 500d }, leader.GetProperty("Positions").EnumerateArray().Select(p => p.GetProperty("UnrealizedPnl").GetDouble()));
         var order = leader.GetProperty("Orders")[0];
         Assert.Equal(("Sell", "Limit", 5020d), (order.GetProperty("Side").GetString(), order.GetProperty("OrderType").GetString(), order.GetProperty("LimitPrice").GetDouble()));
         Assert.True(status.GetProperty("Accounts")[1].GetProperty("IsConfiguredFollower").GetBoolean());
