@@ -182,7 +182,7 @@ namespace NinjaTrader.NinjaScript.AddOns
 			}
 		}
 
-		private static int GetDailyTradesCountFromJournal(string accountId, DateTime periodStart)
+		private int GetDailyTradesCountFromJournal(string accountId, DateTime periodStart)
 		{
 			try
 			{
@@ -202,7 +202,7 @@ namespace NinjaTrader.NinjaScript.AddOns
 					string jsonlPath = Path.Combine(SelriZoPaths.JournalDirectory, fileName);
 					if (File.Exists(jsonlPath))
 					{
-						string[] lines = File.ReadAllLines(jsonlPath);
+						string[] lines = SharedFileReader.ReadAllLines(jsonlPath);
 						foreach (string line in lines)
 						{
 							if (string.IsNullOrWhiteSpace(line))
@@ -226,8 +226,9 @@ namespace NinjaTrader.NinjaScript.AddOns
 				}
 				return uniqueEntryKeys.Count;
 			}
-			catch (Exception)
+			catch (Exception ex)
 			{
+				Audit("RISK_TRADE_COUNT_ERROR follower=" + accountId + " " + ex.Message);
 				return 0;
 			}
 		}

@@ -211,6 +211,21 @@ public class Nt8AddOnTests
     }
 
     [Fact]
+    public void J6_RiskLimit_AJournalThatCannotBeReadIsAuditedWhenTheDailyTradesAreCounted()
+    {
+        using var host = new Nt8Host(Config(followers: "{'AccountID':'Sim102','Enabled':true,'Multiplier':1,'MaxDailyTrades':3}"));
+        Directory.CreateDirectory(SelriZoPaths.JournalDirectory);
+        var journal = Path.Combine(SelriZoPaths.JournalDirectory, "executions-" + DateTime.Now.ToString("yyyy-MM") + ".jsonl");
+        using (new FileStream(journal, FileMode.Create, FileAccess.ReadWrite, FileShare.None))
+        {
+            host.Start();
+            host.Until(() => host.AuditLog.Contains("RISK_BASELINE follower=Sim102"), "risk baseline");
+        }
+
+        Assert.Contains("RISK_TRADE_COUNT_ERROR follower=Sim102", host.AuditLog);
+    }
+
+    [Fact]
     public void J7_Mismatch_RaisesAlertAndSynchronizeMismatchFixesIt()
     {
         using var host = new Nt8Host(Config(followers: "{'AccountID':'Sim102','Enabled':true,'Multiplier':2}"));
