@@ -159,7 +159,16 @@ internal static class Program
         if (reverseWriter == null)
         {
             var client = new NamedPipeClientStream(".", "QuantowerSelriZoReversePipe", PipeDirection.Out);
-            client.Connect(2000);
+            try
+            {
+                client.Connect(2000);
+            }
+            catch
+            {
+                client.Dispose();
+                throw;
+            }
+
             reverseWriter = new StreamWriter(client, new UTF8Encoding(false)) { AutoFlush = true };
         }
 
@@ -169,6 +178,7 @@ internal static class Program
         }
         catch (IOException)
         {
+            reverseWriter.BaseStream.Dispose();
             reverseWriter = null;
             throw;
         }
