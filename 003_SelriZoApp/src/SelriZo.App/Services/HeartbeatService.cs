@@ -151,7 +151,12 @@ namespace SelriZo.App.Services
                 return;
             }
 
-            _timer.Dispose();
+            // Waits for a tick under way, so that the inactive heartbeat is the last one written.
+            using (var ticksDone = new ManualResetEvent(false))
+            {
+                _timer.Dispose(ticksDone);
+                ticksDone.WaitOne();
+            }
             WriteHeartbeat(false);
         }
     }
