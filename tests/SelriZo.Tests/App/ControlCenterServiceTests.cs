@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.IO.Compression;
 using System.Text.Json;
 using System.Reflection;
@@ -205,6 +206,12 @@ public class ControlCenterServiceTests
         await news.FetchAndProcessNewsAsync();
 
         Assert.Equal(2, NewsEventCache.Parse(SharedFileReader.ReadAllText(SelriZoPaths.NewsEventsPath))!.Count);
+
+        // Under a culture with another calendar the times are still written as ISO UTC.
+        CultureInfo.CurrentCulture = new CultureInfo("th-TH");
+        await news.FetchAndProcessNewsAsync();
+        CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
+        Assert.Equal(events[0].TimeUtc, NewsEventCache.Parse(SharedFileReader.ReadAllText(SelriZoPaths.NewsEventsPath))![0].TimeUtc);
     }
 
     [Fact]

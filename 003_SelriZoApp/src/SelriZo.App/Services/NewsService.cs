@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Net.Http;
 using System.Text.Encodings.Web;
@@ -128,11 +129,11 @@ namespace SelriZo.App.Services
                         if (string.Equals(ev.impact, "High", StringComparison.OrdinalIgnoreCase) ||
                             string.Equals(ev.impact, "Medium", StringComparison.OrdinalIgnoreCase))
                         {
-                            if (DateTimeOffset.TryParse(ev.date, out var parsedDate))
+                            if (DateTimeOffset.TryParse(ev.date, CultureInfo.InvariantCulture, DateTimeStyles.None, out var parsedDate))
                             {
                                 filteredEvents.Add(new SimpleNewsEvent
                                 {
-                                    Time = parsedDate.UtcDateTime.ToString("yyyy-MM-ddTHH:mm:ssZ"),
+                                    Time = parsedDate.UtcDateTime.ToString("yyyy-MM-ddTHH:mm:ssZ", CultureInfo.InvariantCulture),
                                     Impact = ev.impact,
                                     Currency = ev.country.ToUpperInvariant(),
                                     Title = ev.title
