@@ -259,7 +259,7 @@ namespace SelriZo.App.ViewModels
                 if (!string.IsNullOrEmpty(leaderName))
                 {
                     var leaderPos = positions.FirstOrDefault(p =>
-                        p.AccountID == leaderName &&
+                        string.Equals(p.AccountID, leaderName, StringComparison.OrdinalIgnoreCase) &&
                         string.Equals(p.Platform, FormatLeaderPlatform(leaderPlatform), StringComparison.OrdinalIgnoreCase) &&
                         Math.Abs(p.Quantity) > 0.000001);
                     LeaderPosition = leaderPos != null
