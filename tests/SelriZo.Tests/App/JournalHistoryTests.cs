@@ -143,6 +143,15 @@ public class JournalHistoryTests
         history.SelectedDateRange = "This Month";
         Assert.Equal(8, history.Trades.Count);
         Assert.Equal(new[] { "L3", "L2" }, history.LatencyRecords.Select(r => r.OrderId));
+
+        // The account written in other letter case is one option, and its trades stay under it.
+        Fill("SIM102", "Market", "L4", "ES 03-27", "Buy", 1, 6100, 6101, 50, NyTicks(ThisMonth.AddHours(15)), NyTicks(ThisMonth.AddHours(16)), commission: 2);
+        for (var i = 0; i < 100 && CountLines("executions-*.jsonl") < 14; i++)
+            Thread.Sleep(50);
+        await history.LoadDataAsync();
+        Assert.Equal(3, history.AvailableAccounts.Count);
+        history.SelectedAccount = history.AvailableAccounts[2];
+        Assert.Equal(6, history.Trades.Count);
     }
 
     private static double?[] ChartValues(LiveChartsCore.ISeries series)

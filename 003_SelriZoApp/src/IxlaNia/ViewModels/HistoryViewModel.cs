@@ -200,11 +200,11 @@ namespace IxlaNia.ViewModels
             var filteredQuery = _allTrades.AsEnumerable();
             if (SelectedAccount != "All Accounts")
             {
-                filteredQuery = filteredQuery.Where(x => x.AccountID == SelectedAccount);
+                filteredQuery = filteredQuery.Where(x => string.Equals(x.AccountID, SelectedAccount, StringComparison.OrdinalIgnoreCase));
             }
             if (SelectedPlatform != "All Platforms")
             {
-                filteredQuery = filteredQuery.Where(x => x.Platform == SelectedPlatform);
+                filteredQuery = filteredQuery.Where(x => string.Equals(x.Platform, SelectedPlatform, StringComparison.OrdinalIgnoreCase));
             }
             if (SelectedSide != "All")
             {

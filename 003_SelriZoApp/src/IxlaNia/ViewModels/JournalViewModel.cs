@@ -343,10 +343,10 @@ namespace IxlaNia.ViewModels
             IEnumerable<TradeExecution> query = _allTrades;
 
             if (SelectedAccount != "All Accounts")
-                query = query.Where(x => x.AccountID == SelectedAccount);
+                query = query.Where(x => string.Equals(x.AccountID, SelectedAccount, StringComparison.OrdinalIgnoreCase));
 
             if (SelectedPlatform != "All Platforms")
-                query = query.Where(x => x.Platform == SelectedPlatform);
+                query = query.Where(x => string.Equals(x.Platform, SelectedPlatform, StringComparison.OrdinalIgnoreCase));
 
             if (SelectedSide != "All")
                 query = query.Where(x => string.Equals(x.Side, SelectedSide, StringComparison.OrdinalIgnoreCase));
