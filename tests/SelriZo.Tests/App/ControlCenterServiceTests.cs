@@ -140,6 +140,24 @@ public class ControlCenterServiceTests
     }
 
     [Fact]
+    public void AppSettings_ThemeAndUpdateCheck_AreSavedAndAFailedSaveIsNotReportedAsSaved()
+    {
+        TestHome.Use();
+        var settings = new AppSettingsService();
+        Assert.True(settings.SetTheme("dark"));
+        settings.SetCheckForUpdatesOnStartup(false);
+        Assert.Equal(("Dark", false), (settings.CurrentTheme, settings.CheckForUpdatesOnStartup));
+
+        var settingsPath = Path.Combine(SelriZoPaths.ConfigDirectory, "app-settings.json");
+        File.Delete(settingsPath);
+        Directory.CreateDirectory(settingsPath); // a folder where the file goes: the file cannot be written
+        Assert.False(settings.SetTheme("Light"));
+        settings.SetCheckForUpdatesOnStartup(true);
+        Assert.DoesNotContain("App theme saved: Light", File.ReadAllText(AppLog.LogPath));
+        Assert.DoesNotContain("CheckForUpdatesOnStartup saved: True", File.ReadAllText(AppLog.LogPath));
+    }
+
+    [Fact]
     public void Heartbeat_StopAndStartCopying_IsReadByTheAddOnAndSurvivesARestart()
     {
         TestHome.Use();

@@ -157,8 +157,9 @@ public sealed partial class SettingsPage : Page
     private void SaveTheme_Click(object sender, RoutedEventArgs e)
     {
         var theme = AppThemeComboBox.SelectedValue?.ToString();
-        AppServices.AppSettingsService.SetTheme(theme);
-        AppThemePendingText.Text = $"Theme saved: {AppServices.AppSettingsService.CurrentTheme}. Restart Control Center to apply it.";
+        AppThemePendingText.Text = AppServices.AppSettingsService.SetTheme(theme)
+            ? $"Theme saved: {AppServices.AppSettingsService.CurrentTheme}. Restart Control Center to apply it."
+            : "Theme could not be saved. See the logs.";
     }
 
 

@@ -63,20 +63,23 @@ public sealed class AppSettingsService
         }
     }
 
-    public void SetTheme(string theme)
+    /// <summary>Saves the theme; false when the settings file could not be written.</summary>
+    public bool SetTheme(string theme)
     {
         var normalized = NormalizeTheme(theme);
-        SaveSettings(normalized, CheckForUpdatesOnStartup);
+        if (!SaveSettings(normalized, CheckForUpdatesOnStartup))
+            return false;
         AppLog.Write($"[AppSettingsService] App theme saved: {normalized}. Restart required to apply.");
+        return true;
     }
 
     public void SetCheckForUpdatesOnStartup(bool enable)
     {
-        SaveSettings(CurrentTheme, enable);
-        AppLog.Write($"[AppSettingsService] CheckForUpdatesOnStartup saved: {enable}");
+        if (SaveSettings(CurrentTheme, enable))
+            AppLog.Write($"[AppSettingsService] CheckForUpdatesOnStartup saved: {enable}");
     }
 
-    private void SaveSettings(string theme, bool checkUpdates)
+    private bool SaveSettings(string theme, bool checkUpdates)
     {
         try
         {
@@ -84,10 +87,12 @@ public sealed class AppSettingsService
             var settings = new { AppTheme = theme, CheckForUpdatesOnStartup = checkUpdates };
             var json = JsonSerializer.Serialize(settings, new JsonSerializerOptions { WriteIndented = true });
             File.WriteAllText(_settingsPath, json);
+            return true;
         }
         catch (Exception ex)
         {
             AppLog.Write("[AppSettingsService] Save app settings failed: " + ex);
+            return false;
         }
     }
 
