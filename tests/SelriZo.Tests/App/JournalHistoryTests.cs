@@ -22,11 +22,13 @@ public class JournalHistoryTests
     public async Task Journal_LoadsTheAddOnJournalWithTotalsBreakdownsCalendarAndSlippage()
     {
         WriteJournal();
+        File.AppendAllText(Directory.GetFiles(SelriZoPaths.JournalDirectory, "latency-*.jsonl")[0], "{\"OrderId\":\n");
         var journal = new JournalViewModel();
 
         await journal.LoadDataAsync();
         journal.SelectedDateRange = "All Time";
 
+        Assert.Contains("Journal skipped 1 invalid latency line(s).", File.ReadAllText(AppLog.LogPath));
         Assert.Equal(12, journal.Trades.Count);
         Assert.Equal(6, journal.TotalTrades);
         Assert.Equal(1402, journal.TotalPnl, 6);

@@ -5,6 +5,7 @@ using System.IO;
 using CommunityToolkit.Mvvm.ComponentModel;
 using System.Linq;
 using SelriZo.Shared;
+using SelriZo.App.Services;
 using SelriZo.App.Models;
 using System.Text.Json;
 using System.Collections.Generic;
@@ -144,6 +145,7 @@ namespace IxlaNia.ViewModels
                 if (Directory.Exists(journalDir))
                 {
                     var latencyFiles = Directory.GetFiles(journalDir, "latency-*.jsonl");
+                    int skippedLatencyLines = 0;
                     foreach (var file in latencyFiles)
                     {
                         try
@@ -157,11 +159,16 @@ namespace IxlaNia.ViewModels
                                     var rec = JsonSerializer.Deserialize<OrderLatencyRecord>(line);
                                     if (rec != null) allLatencies.Add(rec);
                                 }
-                                catch { }
+                                catch { skippedLatencyLines++; }
                             }
                         }
-                        catch { }
+                        catch (Exception ex)
+                        {
+                            AppLog.Write($"History could not read latency file {file}: {ex.Message}");
+                        }
                     }
+                    if (skippedLatencyLines > 0)
+                        AppLog.Write($"History skipped {skippedLatencyLines} invalid latency line(s).");
                 }
 
                 _allLatencies = allLatencies;

@@ -240,7 +240,7 @@ namespace IxlaNia.ViewModels
                     int skippedLines = 0;
                     foreach (var file in files)
                     {
-                        var lines = await Task.Run(() => File.ReadAllLines(file));
+                        var lines = await Task.Run(() => SharedFileReader.ReadAllLines(file));
                         foreach (var line in lines)
                         {
                             if (string.IsNullOrWhiteSpace(line)) continue;
@@ -271,11 +271,12 @@ namespace IxlaNia.ViewModels
                 if (Directory.Exists(journalDir))
                 {
                     var latencyFiles = Directory.GetFiles(journalDir, "latency-*.jsonl");
+                    int skippedLatencyLines = 0;
                     foreach (var file in latencyFiles)
                     {
                         try
                         {
-                            var lines = await Task.Run(() => File.ReadAllLines(file));
+                            var lines = await Task.Run(() => SharedFileReader.ReadAllLines(file));
                             foreach (var line in lines)
                             {
                                 if (string.IsNullOrWhiteSpace(line)) continue;
@@ -287,11 +288,16 @@ namespace IxlaNia.ViewModels
                                         latenciesList.Add(lat);
                                     }
                                 }
-                                catch { }
+                                catch { skippedLatencyLines++; }
                             }
                         }
-                        catch { }
+                        catch (Exception ex)
+                        {
+                            AppLog.Write($"Journal could not read latency file {file}: {ex.Message}");
+                        }
                     }
+                    if (skippedLatencyLines > 0)
+                        AppLog.Write($"Journal skipped {skippedLatencyLines} invalid latency line(s).");
                 }
                 _allLatencies = latenciesList;
 
