@@ -45,9 +45,10 @@ public class Nt8AddOnTests
         var statusPath = Path.Combine(host.Root, "blocked", "nt8-status.json");
         Directory.CreateDirectory(statusPath); // a folder stands where the status file goes: Configure's and Active's starts fail
         host.Start();
-        Assert.Equal(2, Regex.Matches(host.AuditLog, "RUNTIME_START_ERROR").Count);
+        host.Until(() => Regex.Matches(host.AuditLog, "RUNTIME_START_ERROR").Count == 2, "two failed starts");
 
         host.Stop();
+        Thread.Sleep(500); // lets a tick under way finish retrying its write
         Directory.Delete(statusPath);
         Thread.Sleep(2500);
 
