@@ -476,6 +476,8 @@ namespace NinjaTrader.NinjaScript.AddOns
 
                         if (Math.Abs(remainingExec) > 0)
                         {
+                            // Every record of one position carries the time the position was opened.
+                            long openTicks = state.Quantity == 0 ? DateTime.UtcNow.Ticks : state.OpenTimestampTicks;
                             // Log opening execution
                             var tradeOpen = new TradeExecution
                             {
@@ -491,7 +493,7 @@ namespace NinjaTrader.NinjaScript.AddOns
                                 Commission = (execQty > 0) ? e.Execution.Commission * ((double)Math.Abs(remainingExec) / execQty) : 0.0,
                                 RealizedPnl = 0.0,
                                 TimestampUtcTicks = DateTime.UtcNow.Ticks,
-                                EntryTimestampUtcTicks = DateTime.UtcNow.Ticks
+                                EntryTimestampUtcTicks = openTicks
                             };
                             ExecutionLogger.LogExecution(tradeOpen);
 
@@ -499,7 +501,7 @@ namespace NinjaTrader.NinjaScript.AddOns
                             {
                                 state.Quantity = remainingExec;
                                 state.AveragePrice = execPrice;
-                                state.OpenTimestampTicks = DateTime.UtcNow.Ticks;
+                                state.OpenTimestampTicks = openTicks;
                                 state.SignalId = signalIdForTrade;
 
                                 // Update the account's DailyTradesCount in memory

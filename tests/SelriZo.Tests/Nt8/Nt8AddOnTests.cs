@@ -360,6 +360,20 @@ public class Nt8AddOnTests
     }
 
     [Fact]
+    public void J12_Journal_AScaledInTradeIsCountedOnceWhenTheDailyTradesAreReadBack()
+    {
+        using var host = new Nt8Host(Config());
+        host.Start();
+        var periodStart = DateTime.Now.AddMinutes(-1);
+        Place("Sim102", CbiAction.Buy, 1, "CL 03-27");
+        Place("Sim102", CbiAction.Buy, 1, "CL 03-27");
+        Place("Sim102", CbiAction.Sell, 2, "CL 03-27");
+        host.Until(() => File.ReadAllLines(Directory.GetFiles(SelriZoPaths.JournalDirectory, "executions-*.jsonl").Single()).Length == 3, "three journal lines");
+
+        Assert.Equal(1, host.Call("GetDailyTradesCountFromJournal", "Sim102", periodStart));
+    }
+
+    [Fact]
     public void J13_AuditLog_WritesTimestampedLinesToTheConfiguredDailyFile()
     {
         using var host = new Nt8Host(Config(",'AuditLogPath':'{root}/logs/audit.log'"));
