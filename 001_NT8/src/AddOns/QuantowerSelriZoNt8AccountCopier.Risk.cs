@@ -482,16 +482,10 @@ namespace NinjaTrader.NinjaScript.AddOns
 			return cash + unrealized;
 		}
 
+		// The reset time is New York's (as the Control Center's settings say); the start is returned in local time.
 		private static DateTime GetRiskPeriodStart(DateTime now, string resetTime)
 		{
-			TimeSpan reset = TimeSpan.FromHours(17);
-			TimeSpan parsed;
-			if (!string.IsNullOrWhiteSpace(resetTime) && TimeSpan.TryParse(resetTime.Trim(), CultureInfo.InvariantCulture, out parsed))
-				reset = parsed;
-			DateTime todayReset = now.Date.Add(reset);
-			if (now < todayReset)
-				return todayReset.AddDays(-1);
-			return todayReset;
+			return RiskPeriodClock.GetPeriodStartLocal(now.ToUniversalTime(), resetTime);
 		}
 
 		private double GetAccountMiniContracts(Account account)

@@ -6,7 +6,7 @@ using static SelriZo.Tests.Nt8.Nt8Host;
 
 namespace SelriZo.Tests.Nt8;
 
-/// <summary>Slips that gave wrong results (issues 4 and 15), each through the add-on as NinjaTrader drives it.</summary>
+/// <summary>Slips that gave wrong results (issues 4, 15 and 24), each through the add-on as NinjaTrader drives it.</summary>
 public class Nt8SlipTests
 {
     [Fact]
@@ -112,5 +112,17 @@ public class Nt8SlipTests
         host.CopySubmit(Place("Sim101", CbiAction.Buy, 1, "ES 03-27", OrderType.Limit, 4990));
         Assert.Equal(new[] { "ES 03-27 x2 @5020" }, Describe("Sim102"));
         host.Until(() => host.AuditLog.Contains("RISK_ORDER_BLOCK code=CONTRACT_LIMIT_BLOCK follower=Sim102"), "the blocked buy");
+    }
+
+    [Fact]
+    public void J6_DailyRiskPeriod_StartsAtTheResetTimeInNewYork()
+    {
+        var periodStart = typeof(NinjaTrader.NinjaScript.AddOns.QuantowerSelriZoNt8AccountCopier)
+            .GetMethod("GetRiskPeriodStart", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic)!;
+
+        // 20:30 UTC on a July day is 16:30 in New York: the period began at 17:00 New York time the day before.
+        var now = new DateTime(2026, 7, 10, 20, 30, 0, DateTimeKind.Utc).ToLocalTime();
+
+        Assert.Equal(new DateTime(2026, 7, 9, 21, 0, 0, DateTimeKind.Utc).ToLocalTime(), periodStart.Invoke(null, new object[] { now, "17:00" }));
     }
 }
